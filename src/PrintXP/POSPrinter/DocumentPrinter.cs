@@ -6,8 +6,6 @@ using System.Drawing.Printing;
 
 namespace PrintXP.POSPrinter
 {
-    using DOCUPRINT;
-    using DOCUREPRINTDB;
     using ZENMETOR.Util;
     using Newtonsoft.Json;
     using CALDEFEN;
@@ -23,7 +21,6 @@ namespace PrintXP.POSPrinter
     using System.Windows.Forms;
     using BarcodeLib;
     using System.IO.Ports;
-    using crudreprintdbTableAdapters;
     using Models.SDC.Fiji;
     using QRCoder;
 
