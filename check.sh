@@ -7,5 +7,10 @@ export DEBIAN_FRONTEND=noninteractive
 apt-get update
 apt-get install -y --no-install-recommends mono-devel libgdiplus
 
+# Native stand-ins: stubs/native/X.c becomes stubs/native/libX.so.
+for c in stubs/native/*.c; do
+    gcc -Wall -O2 -shared -fPIC -o "stubs/native/lib$(basename "$c" .c).so" "$c" -ldl
+done
+
 dotnet build tests/PrintXP.Tests
 dotnet test tests/PrintXP.Tests --no-build

@@ -55,7 +55,10 @@ namespace CALDEFEN
 						string tempstring = "";
 						tempstring += Encoding.BigEndianUnicode.GetString(warray, 0, warray.Length);
 						StringBuilder sb = new StringBuilder();
-						sb.Append(Encoding.ASCII.GetChars(warray, 0, warray.Length));
+						// ISO-8859-1 turns each byte into the char of the same code, so the header
+						// and the raster keep their bytes.
+						Encoding raster = Encoding.GetEncoding(28591);
+						sb.Append(raster.GetChars(warray, 0, warray.Length));
 						string body = "";
 						sb.Append(body);
 						int span = myBitmap.Width / 8;
@@ -78,9 +81,7 @@ namespace CALDEFEN
 								btempimagedata[i4] = Convert.ToByte(Math.Abs((int)(btempimagedata[i4] - 255)));
 							}
 							tempstring += Encoding.ASCII.GetString(btempimagedata, 0, btempimagedata.Length);
-							// Encoding.ASCII turns bytes above 127 into '?', so data bytes in that
-							// range do not reach the result unchanged.
-							sb.Append(Encoding.ASCII.GetChars(btempimagedata, 0, btempimagedata.Length));
+							sb.Append(raster.GetChars(btempimagedata, 0, btempimagedata.Length));
 						}
 						result = sb.ToString();
 					}

@@ -670,10 +670,9 @@ namespace PrintXP.POSPrinter
         /// <returns>Command</returns>
         public static string OpenDrawer(DrawerKickMode mode, byte t1, byte t2)
         {
-            // Only the pin byte is sent. t1 and t2 are accepted but never written, so the command
-            // ends after m.
+            // ESC p m t1 t2: the pin, then the pulse on and off times.
             byte m = (byte)mode;
-            return ESCChar() + GetCharString(0x70) + GetCharString(m);
+            return ESCChar() + GetCharString(0x70) + GetCharString(m) + GetCharString(t1) + GetCharString(t2);
         }
 
         /// <summary>

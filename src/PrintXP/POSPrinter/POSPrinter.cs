@@ -148,9 +148,7 @@ namespace PrintXP.POSPrinter
                             }
                             else if (cmds[1] == "6")
                             {
-                                // This appends the text "48" rather than the byte 0x30. The
-                                // printer therefore receives ESC ! '4' followed by a stray '8'.
-                                cmd = EpsonESCCommand.ESCChar() + "!" + ((int)0x30).ToString();
+                                cmd = EpsonESCCommand.ESCChar() + "!" + (char)0x30;
                             }
                             break;
                         case "BOLD1":

@@ -197,35 +197,16 @@ namespace PrintXP.POSPrinter
         public static bool SendStringToPrinter(string szPrinterName, string szString, string docName)
         {
 
-            char[] multLangStr = szString.ToCharArray();
-
-            int uni_2_byte_Size = 0;
-            foreach (char c in multLangStr)
-            {
-                // This counts the bytes for the spooler write: 1 per char up to 128 and 2 per char
-                // above. This matches double-byte ANSI code pages. Under a single-byte code page,
-                // dwCount runs past the converted string.
-                if (c > 128)
-                {
-                    uni_2_byte_Size = uni_2_byte_Size + 2;
-                }
-                else
-                {
-                    uni_2_byte_Size++;
-                }
-            }
-
-
             IntPtr pBytes;
-            // How many characters are in the string?
-            Int32 dwCount = uni_2_byte_Size;
+            // The spooler gets as many bytes as the ANSI conversion below gives the string.
+            Int32 dwCount = System.Text.Encoding.Default.GetByteCount(szString);
             // Assume that the printer is expecting ANSI text, and then convert
             // the string to ANSI text.
             pBytes = Marshal.StringToCoTaskMemAnsi(szString);
             // Send the converted ANSI string to the printer.
-            SendBytesToPrinter(szPrinterName, pBytes, dwCount, docName);
+            bool success = SendBytesToPrinter(szPrinterName, pBytes, dwCount, docName);
             Marshal.FreeCoTaskMem(pBytes);
-            return true;
+            return success;
         }
         #endregion
 

@@ -40,8 +40,8 @@ namespace PrintXP.POSPrinter
             {
                 for (int i = 0; i < _numcopy; i++)
                 {
-                    // Return codes: 0 means success and -1 means an exception. SendStringToPrinter
-                    // always returns true, so -2 is never reached.
+                    // Return codes: 0 means success, -2 means the spooler refused the job and -1
+                    // means an exception.
                     if (!RawPrinterHelper.SendStringToPrinter(this._printerName, content, docName)) return -2;
                 }
             }
