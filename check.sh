@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 export DEBIAN_FRONTEND=noninteractive
 
 apt-get update
-apt-get install -y --no-install-recommends mono-devel libgdiplus
+apt-get install -y --no-install-recommends mono-devel libgdiplus socat
 
 # Native stand-ins: stubs/native/X.c becomes stubs/native/libX.so.
 for c in stubs/native/*.c; do
@@ -13,4 +13,5 @@ for c in stubs/native/*.c; do
 done
 
 dotnet build tests/PrintXP.Tests
-dotnet test tests/PrintXP.Tests --no-build
+# Serial tests open pseudo-terminals: the modem-control stand-in answers their ioctls.
+LD_PRELOAD="$PWD/stubs/native/libptymodem.so" dotnet test tests/PrintXP.Tests --no-build

@@ -75,7 +75,6 @@ namespace CALDEFEN
                         sp.StopBits = StopBits.One;
                         sp.Handshake = Handshake.None;
                         sp.ReadTimeout = 5000;
-                        sp.ReceivedBytesThreshold = 1;
                         sp.WriteTimeout = 5000;
                         break;
 
@@ -161,7 +160,6 @@ namespace CALDEFEN
                         sport.StopBits = StopBits.One;
                         sport.Handshake = Handshake.None;
                         sport.ReadTimeout = 1000;
-                        sport.ReceivedBytesThreshold = 1;
                         sport.Open();
                         ret = 0; 
                         break;
@@ -264,11 +262,11 @@ namespace CALDEFEN
 
                     case "CAS-SW-I":
 
-
-                        // Calling Open on a port that is already open throws. That happens
-                        // whenever the IsOpen check above has just reopened it, and the result is
-                        // -2.
-                        sport.Open();
+                        // OpenWeight, or the check above, has usually opened the port already.
+                        if (!sport.IsOpen)
+                        {
+                            sport.Open();
+                        }
 
                         // Sends ENQ (0x05). The scale answers with ACK, which sport_DataReceived
                         // handles.

@@ -37,6 +37,7 @@ namespace PrintXP
         private void Pager_Init()
         {
             p_serial = new SerialPort();
+            p_serial.DataReceived += new SerialDataReceivedEventHandler(p_serial_DataReceived);
             // With an empty name or setting string, Open below runs on the SerialPort defaults.
             // Any failure there is swallowed.
             if (this.m_portprop != "" && this.m_portname != "")
@@ -126,8 +127,7 @@ namespace PrintXP
         }
 
         /// <summary>
-        /// Never subscribed in the code shown, so it runs only if DataReceived is wired up
-        /// somewhere else.
+        /// Attached to the port's DataReceived by Pager_Init.
         /// </summary>
         private void p_serial_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
