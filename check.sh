@@ -5,7 +5,13 @@ cd "$(dirname "$0")"
 export DEBIAN_FRONTEND=noninteractive
 
 apt-get update
-apt-get install -y --no-install-recommends mono-devel libgdiplus socat
+apt-get install -y --no-install-recommends mono-devel libgdiplus socat \
+    cups printer-driver-cups-pdf poppler-utils fonts-dejavu-core
+
+# CUPS with one receipt queue on cups-pdf, which leaves each job as a PDF under ~/PDF.
+pgrep -x cupsd >/dev/null || cupsd
+until lpstat -r | grep -q "is running"; do sleep 0.2; done
+lpadmin -p PrintXP-PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_noopt.ppd
 
 # Native stand-ins: stubs/native/X.c becomes stubs/native/libX.so.
 for c in stubs/native/*.c; do

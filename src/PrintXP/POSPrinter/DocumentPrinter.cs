@@ -360,7 +360,8 @@ namespace PrintXP.POSPrinter
             if (m_PrintDoc == null)
                 return -2;
 
-            m_PrintDoc.PrintPage -= delegate (Object Object, PrintPageEventArgs Event) { };
+            // The previous receipt's handler goes, so only this receipt is drawn.
+            m_PrintDoc.PrintPage -= printPageHandler;
             setPrintContent(_al, m_prttype); // Receipt Content 
 
             try
@@ -537,6 +538,7 @@ namespace PrintXP.POSPrinter
         }
 
         int pageCount = 1;
+        private PrintPageEventHandler printPageHandler;
         private void setPrintContent(List<object[]> _al, clsPOSPrint.PRINTTYPE m_prttype)
         {
             pageCount = 1;
@@ -545,7 +547,7 @@ namespace PrintXP.POSPrinter
             // lastElementInPreviousPage carries the row position forward.
             // shouldContinueInAnotherPage is cleared first so a page that fits everything ends the
             // job.
-            m_PrintDoc.PrintPage += delegate (Object Object, PrintPageEventArgs Event)
+            printPageHandler = delegate (Object Object, PrintPageEventArgs Event)
             {
                 m_PrintPaper = orginalRectangle;
                 shouldContinueInAnotherPage = false;
@@ -559,6 +561,7 @@ namespace PrintXP.POSPrinter
                     pageCount++;
                 }
             };
+            m_PrintDoc.PrintPage += printPageHandler;
         }
 
 

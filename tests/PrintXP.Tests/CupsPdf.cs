@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace PrintXP.Tests
+{
+    /// <summary>
+    /// The CUPS receipt queue that check.sh adds: cups-pdf leaves each job as a PDF under ~/PDF.
+    /// </summary>
+    internal sealed class CupsPdf
+    {
+        public const string Queue = "PrintXP-PDF";
+        private static readonly string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+        private readonly DateTime since = DateTime.Now.AddSeconds(-1);
+
+        /// <summary>
+        /// The pages' text of the next PDF the queue leaves, one string a page.
+        /// </summary>
+        public string[] NextPages()
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                string pdf = Directory.Exists(folder)
+                    ? Directory.GetFiles(folder, "*.pdf").FirstOrDefault(f => File.GetLastWriteTime(f) >= since)
+                    : null;
+                if (pdf != null)
+                {
+                    Thread.Sleep(500);
+                    var text = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -")
+                        { UseShellExecute = false, RedirectStandardOutput = true });
+                    string pages = text.StandardOutput.ReadToEnd();
+                    text.WaitForExit();
+                    File.Delete(pdf);
+                    return pages.TrimEnd('\f').Split('\f');
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("No PDF from " + Queue);
+        }
+    }
+}
