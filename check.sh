@@ -6,12 +6,20 @@ export DEBIAN_FRONTEND=noninteractive
 
 apt-get update
 apt-get install -y --no-install-recommends mono-devel libgdiplus socat \
-    cups printer-driver-cups-pdf poppler-utils fonts-dejavu-core
+    cups printer-driver-cups-pdf poppler-utils fonts-dejavu-core postgresql
 
 # CUPS with one receipt queue on cups-pdf, which leaves each job as a PDF under ~/PDF.
 pgrep -x cupsd >/dev/null || cupsd
 until lpstat -r | grep -q "is running"; do sleep 0.2; done
 lpadmin -p PrintXP-PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_noopt.ppd
+
+# PostgreSQL with the database, role and password that src/PrintXP.ini names, and the schema.
+service postgresql start
+su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
+SELECT 'CREATE ROLE printxp LOGIN PASSWORD ''printxp''' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = 'printxp')\gexec
+SELECT 'CREATE DATABASE printxp OWNER printxp' WHERE NOT EXISTS (SELECT FROM pg_database WHERE datname = 'printxp')\gexec
+SQL
+PGPASSWORD=printxp psql -q -h localhost -U printxp -d printxp -v ON_ERROR_STOP=1 -f src/POSUNIT.sql
 
 # Native stand-ins: stubs/native/X.c becomes stubs/native/libX.so.
 for c in stubs/native/*.c; do
