@@ -58,6 +58,7 @@ namespace PrintXP.Tests
             var printer = Printer();
             int succeeded = 0;
             printer.PrintingSuccess += () => succeeded++;
+            int height = printer.GetBitmap(Receipt("SHORT")).Height;
 
             Assert.Equal(0, printer.PrintData(Receipt("FIRST RECEIPT", "COFFEE 3.50"), 1));
             string first = string.Join("\n", cups.NextPages());
@@ -69,6 +70,8 @@ namespace PrintXP.Tests
             Assert.Contains("SECOND RECEIPT", second);
             Assert.DoesNotContain("FIRST RECEIPT", second);
             Assert.Equal(2, succeeded);
+            // Each job starts at the top of the paper, where the first began.
+            Assert.Equal(height, printer.GetBitmap(Receipt("SHORT")).Height);
         }
         [Fact]
         public void PagedReceiptRepeatsItsHeaderOnTheNextPage()

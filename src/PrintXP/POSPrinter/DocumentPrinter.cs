@@ -360,6 +360,8 @@ namespace PrintXP.POSPrinter
             if (m_PrintDoc == null)
                 return -2;
 
+            // The job starts from the paper as it was before, not where the last receipt ended.
+            Rectangle paper = m_PrintPaper;
             // The previous receipt's handler goes, so only this receipt is drawn.
             m_PrintDoc.PrintPage -= printPageHandler;
             setPrintContent(_al, m_prttype); // Receipt Content 
@@ -382,6 +384,10 @@ namespace PrintXP.POSPrinter
             {
                 return -1;
             }
+            finally
+            {
+                m_PrintPaper = paper;
+            }
 
             return 0;
         }
@@ -394,13 +400,14 @@ namespace PrintXP.POSPrinter
         public Bitmap GetBitmap(List<object[]> _al, int? customWidth = null)
         {
             // Renders 576 pixels wide by default, with enlarged fonts and longer dividers. The
-            // finally block restores sizes and dividers even when drawing throws. m_Line3 gets the
-            // saved m_Line1, which has the same dashes as the original m_Line3.
+            // finally block restores sizes, dividers and the paper even when drawing throws.
+            // m_Line3 gets the saved m_Line1, which has the same dashes as the original m_Line3.
             int width = customWidth ?? 576;
             float oldSize = m_fontSize;
             float adoldSize = addFontSize;
             var ol1 = m_Line1;
             var ol2 = m_Line2;
+            Rectangle oldPaper = m_PrintPaper;
 
             // PrinterFont
             m_fontSize = 22f;
@@ -434,6 +441,7 @@ namespace PrintXP.POSPrinter
                 m_Line3 = ol1;
                 m_fontSize = oldSize;
                 addFontSize = adoldSize;
+                m_PrintPaper = oldPaper;
             }
         }
 
