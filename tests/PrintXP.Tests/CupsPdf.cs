@@ -27,7 +27,9 @@ namespace PrintXP.Tests
                     : null;
                 if (pdf != null)
                 {
-                    Thread.Sleep(500);
+                    // Done once cups-pdf has stopped writing it.
+                    for (long size = -1; size != new FileInfo(pdf).Length; Thread.Sleep(300))
+                        size = new FileInfo(pdf).Length;
                     var text = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -")
                         { UseShellExecute = false, RedirectStandardOutput = true });
                     string pages = text.StandardOutput.ReadToEnd();
