@@ -9,8 +9,11 @@ apt-get install -y --no-install-recommends mono-devel libgdiplus socat \
     cups printer-driver-cups-pdf poppler-utils fonts-dejavu-core postgresql
 
 # CUPS with one receipt queue on cups-pdf, which leaves each job as a PDF under ~/PDF.
-pgrep -x cupsd >/dev/null || cupsd
-until lpstat -r | grep -q "is running"; do sleep 0.2; done
+for try in $(seq 50); do
+    lpstat -r | grep -q "is running" && break
+    pgrep -x cupsd >/dev/null || cupsd
+    sleep 0.2
+done
 lpadmin -p PrintXP-PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_noopt.ppd
 
 # PostgreSQL with the database, role and password that src/PrintXP.ini names, and the schema.
