@@ -53,7 +53,7 @@ namespace PrintXP.Tests
         /// </summary>
         public void Reply(SerialPort port, string reply)
         {
-            device.Write(reply);
+            Send(reply);
             for (int i = 0; i < 100 && port.BytesToRead < reply.Length; i++)
                 Thread.Sleep(20);
             var args = Activator.CreateInstance(typeof(SerialDataReceivedEventArgs),
