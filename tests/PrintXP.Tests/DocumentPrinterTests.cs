@@ -38,7 +38,8 @@ namespace PrintXP.Tests
             rows.Add(DocumentPrinter.GetContent("BARCODE", "CODE39", "**A12345"));
             rows.Add(DocumentPrinter.GetContentSeriallized("FIJI_INVOICE", invoice));
             rows.Add(DocumentPrinter.GetContent("STR", "", "THANK YOU"));
-            var printer = Printer();
+            // Not installed: the bitmap needs no print document.
+            var printer = Printer("NoSuchPrinter");
 
             Bitmap image = printer.GetBitmap(rows);
 
@@ -96,6 +97,48 @@ namespace PrintXP.Tests
             Assert.Contains("LINE 20", pages[1]);
             Assert.DoesNotContain("LINE 20", pages[0]);
             Assert.DoesNotContain("LINE 01", pages[1]);
+
+            // The next receipt on the same printer starts with no row printed.
+            rows.RemoveRange(6, 17);
+            Assert.Equal(0, printer.PrintData(rows, 1));
+            string next = string.Join("\n", cups.NextPages());
+            Assert.Contains("LINE 01", next);
+            Assert.Contains("LINE 03", next);
+        }
+
+        [Fact]
+        public void PagedReceiptWithoutAHeaderEndsWithEveryRowOnce()
+        {
+            var cups = new CupsPdf();
+            var printer = Printer();
+            printer.SetPageBreaker(300);
+            var lines = new List<string>();
+            for (int i = 1; i <= 30; i++)
+                lines.Add("LINE " + i.ToString("D2"));
+
+            var job = System.Threading.Tasks.Task.Run(() => printer.PrintData(Receipt(lines.ToArray()), 1));
+            Assert.True(job.Wait(TimeSpan.FromSeconds(20)), "paging did not end");
+
+            Assert.Equal(0, job.Result);
+            string[] pages = cups.NextPages();
+            Assert.InRange(pages.Length, 2, 5);
+            string text = string.Join("\n", pages);
+            foreach (string line in lines)
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, line));
+        }
+
+        [Fact]
+        public void PrintRecLeavesThePaperAsItFoundIt()
+        {
+            // Cairo draws no bitmap taller than 32767 pixels, and PrintRec triples the height.
+            var size = new SizeF(283, 3000);
+            var printer = new DocumentPrinter(CupsPdf.Queue, clsPOSPrint.PRINTTYPE.EP500, "", size, size);
+            int width = printer.GetPrinterMaxWidth();
+
+            Size first = printer.PrintRec(Receipt("MY SHOP", "ITEM 1    5.00")).Size;
+
+            Assert.Equal(first, printer.PrintRec(Receipt("MY SHOP", "ITEM 1    5.00")).Size);
+            Assert.Equal(width, printer.GetPrinterMaxWidth());
         }
 
         [Fact]

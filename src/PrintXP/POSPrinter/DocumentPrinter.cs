@@ -550,6 +550,7 @@ namespace PrintXP.POSPrinter
         private void setPrintContent(List<object[]> _al, clsPOSPrint.PRINTTYPE m_prttype)
         {
             pageCount = 1;
+            lastElementInPreviousPage = null;
             Rectangle orginalRectangle = m_PrintPaper;
             // Each page starts from the rectangle captured here, so Y goes back to the top while
             // lastElementInPreviousPage carries the row position forward.
@@ -1160,9 +1161,9 @@ namespace PrintXP.POSPrinter
                                 if (img1 != null)
                                 {
                                     // Print Out QR Code
-                                    var xSize = m_PrintPaper.Width - (int)m_PrintDoc.DefaultPageSettings.PrintableArea.X;
+                                    var xSize = m_PrintPaper.Width - (int)(m_PrintDoc?.DefaultPageSettings.PrintableArea.X ?? 0);
                                     // Centred on the paper width less the printer's hard left
-                                    // margin from PrintableArea.
+                                    // margin from PrintableArea, 0 without a print document.
                                     graphics.DrawImage(img1, (xSize / 2) - img1.Width / 2, m_PrintPaper.Y);
                                     m_PrintPaper.Y += img1.Height + 3;
                                     m_PrintPaper.Height += img1.Height + 3;
@@ -1240,7 +1241,7 @@ namespace PrintXP.POSPrinter
         /// </summary>
         private int HandleHeaderAndPageCountLogic(Graphics graphics, List<object[]> data, List<object[]> headersData, object[] content, int i)
         {
-            if (headersData != null && !headersData.Contains(content) && lastElementInPreviousPage.HasValue && i < lastElementInPreviousPage.Value)
+            if (!(headersData?.Contains(content) ?? false) && lastElementInPreviousPage.HasValue && i < lastElementInPreviousPage.Value)
             {
                 return -1;
             }
@@ -1651,29 +1652,37 @@ namespace PrintXP.POSPrinter
         public Bitmap PrintRec(List<object[]> _al)
         {
             // Draws at 203 by 150 dpi on a bitmap twice as wide and three times as tall as the
-            // paper, then AutoCrop trims the white margins.
-            m_PrintPaper.Width = m_PrintPaper.Width * 2;
-            m_PrintPaper.Height = m_PrintPaper.Height * 3;
+            // paper, then AutoCrop trims the white margins. The paper is put back afterwards.
+            Rectangle oldPaper = m_PrintPaper;
+            try
+            {
+                m_PrintPaper.Width = m_PrintPaper.Width * 2;
+                m_PrintPaper.Height = m_PrintPaper.Height * 3;
 
-            Bitmap PrintBitmap = new Bitmap(m_PrintPaper.Width, m_PrintPaper.Height, PixelFormat.Format32bppArgb);
-            PrintBitmap.SetResolution(203, 150);
+                Bitmap PrintBitmap = new Bitmap(m_PrintPaper.Width, m_PrintPaper.Height, PixelFormat.Format32bppArgb);
+                PrintBitmap.SetResolution(203, 150);
 
-            Graphics PrintGraphics;
+                Graphics PrintGraphics;
 
-            PrintGraphics = Graphics.FromImage(PrintBitmap);
+                PrintGraphics = Graphics.FromImage(PrintBitmap);
 
-            PrintGraphics.SmoothingMode = SmoothingMode.AntiAlias;
-            PrintGraphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
-            PrintGraphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
-            PrintGraphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
-            PrintGraphics.TextContrast = 12;
-
-
-            PrintGraphics.Clear(Color.White);
-            DrawBitmapOfReceipt(_al, PrintGraphics);
+                PrintGraphics.SmoothingMode = SmoothingMode.AntiAlias;
+                PrintGraphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
+                PrintGraphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
+                PrintGraphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
+                PrintGraphics.TextContrast = 12;
 
 
-            return new Bitmap(AutoCrop(new Bitmap(PrintBitmap, new Size(m_PrintPaper.Width, m_PrintPaper.Height))));
+                PrintGraphics.Clear(Color.White);
+                DrawBitmapOfReceipt(_al, PrintGraphics);
+
+
+                return new Bitmap(AutoCrop(new Bitmap(PrintBitmap, new Size(m_PrintPaper.Width, m_PrintPaper.Height))));
+            }
+            finally
+            {
+                m_PrintPaper = oldPaper;
+            }
         }
 
         /// <summary>
