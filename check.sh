@@ -8,7 +8,9 @@ apt-get update
 apt-get install -y --no-install-recommends mono-devel libgdiplus socat \
     cups printer-driver-cups-pdf poppler-utils fonts-dejavu-core postgresql
 
-# CUPS with one receipt queue on cups-pdf, which leaves each job as a PDF under ~/PDF.
+# CUPS with one receipt queue on cups-pdf, which leaves each job as a PDF under ~/PDF,
+# named job_<id>-<title>.pdf so that jobs with one title do not overwrite each other.
+sed -i 's/^#\?Label .*/Label 1/' /etc/cups/cups-pdf.conf
 for try in $(seq 50); do
     lpstat -r | grep -q "is running" && break
     pgrep -x cupsd >/dev/null || cupsd

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace PrintXP.Tests
@@ -16,14 +17,15 @@ namespace PrintXP.Tests
         private readonly DateTime since = DateTime.Now.AddSeconds(-1);
 
         /// <summary>
-        /// The pages' text of the next PDF the queue leaves, one string a page.
+        /// The pages' text of the next PDF the queue leaves, in job order, one string a page.
         /// </summary>
         public string[] NextPages()
         {
             for (int i = 0; i < 300; i++)
             {
                 string pdf = Directory.Exists(folder)
-                    ? Directory.GetFiles(folder, "*.pdf").FirstOrDefault(f => File.GetLastWriteTime(f) >= since)
+                    ? Directory.GetFiles(folder, "job_*.pdf").Where(f => File.GetLastWriteTime(f) >= since)
+                        .OrderBy(f => int.Parse(Regex.Match(Path.GetFileName(f), @"\d+").Value)).FirstOrDefault()
                     : null;
                 if (pdf != null)
                 {

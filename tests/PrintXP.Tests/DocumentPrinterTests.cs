@@ -107,24 +107,30 @@ namespace PrintXP.Tests
         }
 
         [Fact]
-        public void PagedReceiptWithoutAHeaderEndsWithEveryRowOnce()
+        public void PagedReceiptWithoutAHeaderEndsWithEveryRowOnceInEachCopy()
         {
             var cups = new CupsPdf();
             var printer = Printer();
             printer.SetPageBreaker(300);
+            int height = printer.GetBitmap(Receipt("A", "B", "C", "D")).Height;
             var lines = new List<string>();
             for (int i = 1; i <= 30; i++)
                 lines.Add("LINE " + i.ToString("D2"));
 
-            var job = System.Threading.Tasks.Task.Run(() => printer.PrintData(Receipt(lines.ToArray()), 1));
+            var job = System.Threading.Tasks.Task.Run(() => printer.PrintData(Receipt(lines.ToArray()), 2));
             Assert.True(job.Wait(TimeSpan.FromSeconds(20)), "paging did not end");
 
             Assert.Equal(0, job.Result);
-            string[] pages = cups.NextPages();
-            Assert.InRange(pages.Length, 2, 5);
-            string text = string.Join("\n", pages);
-            foreach (string line in lines)
-                Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, line));
+            for (int copy = 0; copy < 2; copy++)
+            {
+                string[] pages = cups.NextPages();
+                Assert.InRange(pages.Length, 2, 5);
+                string text = string.Join("\n", pages);
+                foreach (string line in lines)
+                    Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, line));
+            }
+            // A bitmap after the paged print starts with no row printed.
+            Assert.Equal(height, printer.GetBitmap(Receipt("A", "B", "C", "D")).Height);
         }
 
         [Fact]

@@ -370,6 +370,9 @@ namespace PrintXP.POSPrinter
             {
                 for (int i = 0; i < _numcopy; i++)
                 {
+                    // Each copy starts on page 1 with no row printed.
+                    pageCount = 1;
+                    lastElementInPreviousPage = null;
                     SetCalc();
 
                     if (SendStringToPrinter(m_strPrinterName, _docName) == false)
@@ -408,6 +411,8 @@ namespace PrintXP.POSPrinter
             var ol1 = m_Line1;
             var ol2 = m_Line2;
             Rectangle oldPaper = m_PrintPaper;
+            pageCount = 1;
+            lastElementInPreviousPage = null;
 
             // PrinterFont
             m_fontSize = 22f;
@@ -549,8 +554,6 @@ namespace PrintXP.POSPrinter
         private PrintPageEventHandler printPageHandler;
         private void setPrintContent(List<object[]> _al, clsPOSPrint.PRINTTYPE m_prttype)
         {
-            pageCount = 1;
-            lastElementInPreviousPage = null;
             Rectangle orginalRectangle = m_PrintPaper;
             // Each page starts from the rectangle captured here, so Y goes back to the top while
             // lastElementInPreviousPage carries the row position forward.
@@ -1654,6 +1657,8 @@ namespace PrintXP.POSPrinter
             // Draws at 203 by 150 dpi on a bitmap twice as wide and three times as tall as the
             // paper, then AutoCrop trims the white margins. The paper is put back afterwards.
             Rectangle oldPaper = m_PrintPaper;
+            pageCount = 1;
+            lastElementInPreviousPage = null;
             try
             {
                 m_PrintPaper.Width = m_PrintPaper.Width * 2;
