@@ -17,9 +17,10 @@ namespace PrintXP.Tests
         private readonly DateTime since = DateTime.Now.AddSeconds(-1);
 
         /// <summary>
-        /// The pages' text of the next PDF the queue leaves, in job order, one string a page.
+        /// The pages' text of the next PDF the queue leaves, in job order, one string a page;
+        /// with "-bbox", one string of every word and its place on the page.
         /// </summary>
-        public string[] NextPages()
+        public string[] NextPages(string layout = "-layout")
         {
             for (int i = 0; i < 300; i++)
             {
@@ -32,7 +33,7 @@ namespace PrintXP.Tests
                     // Done once cups-pdf has stopped writing it.
                     for (long size = -1; size != new FileInfo(pdf).Length; Thread.Sleep(300))
                         size = new FileInfo(pdf).Length;
-                    var text = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -")
+                    var text = Process.Start(new ProcessStartInfo("pdftotext", layout + " \"" + pdf + "\" -")
                         { UseShellExecute = false, RedirectStandardOutput = true });
                     string pages = text.StandardOutput.ReadToEnd();
                     text.WaitForExit();

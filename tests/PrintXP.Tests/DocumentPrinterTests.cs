@@ -134,6 +134,21 @@ namespace PrintXP.Tests
         }
 
         [Fact]
+        public void NarrowPaperPrintsInsideItsLeftMargin()
+        {
+            var cups = new CupsPdf();
+            var size = new SizeF(200, 3000);
+            var printer = new DocumentPrinter(CupsPdf.Queue, clsPOSPrint.PRINTTYPE.EP500, "", size, size);
+            var rows = new List<object[]> { DocumentPrinter.GetContent("FORMAT", "NEAR"), DocumentPrinter.GetContent("STR", "", "LEFT") };
+
+            Assert.Equal(0, printer.PrintData(rows, 1));
+
+            // Paper under 230 wide starts 10 units in from its edge, where wider paper starts at 0.
+            string word = System.Text.RegularExpressions.Regex.Match(cups.NextPages("-bbox")[0], "xMin=\"([0-9.]+)\"[^>]*>LEFT<").Groups[1].Value;
+            Assert.InRange(double.Parse(word, System.Globalization.CultureInfo.InvariantCulture), 9.0, 12.0);
+        }
+
+        [Fact]
         public void PrintRecLeavesThePaperAsItFoundIt()
         {
             // Cairo draws no bitmap taller than 32767 pixels, and PrintRec triples the height.

@@ -24,11 +24,11 @@ namespace PrintXP.Tests
             var queue = new SpoolQueue();
             var printer = new WinRawPrinter(queue.Name, clsPOSPrint.PRINTTYPE.EP500, "");
             var lines = new ArrayList { "PRTF(@)", "PRTF(ALIGN,C)", "PRTF(FONT,1)", "SHOP", "PRTF(FONT,6)",
-                "TOTAL 10.00", "PRTF(CUT,F)" };
+                "TOTAL 10.00", "PRTF(CASH)", "PRTF(CUT,F)" };
 
             Assert.Equal(0, printer.PrintData(lines, 2));
 
-            string expected = "\x1B@" + "\u001Ba\x01" + "\x1B!\x10" + "SHOP\r\n" + "\x1B!\x30" + "TOTAL 10.00\r\n" + "\x1DV\x00";
+            string expected = "\x1B@" + "\u001Ba\x01" + "\x1B!\x10" + "SHOP\r\n" + "\x1B!\x30" + "TOTAL 10.00\r\n" + "\x1Bp\x00\x19\x78" + "\x1DV\x00";
             Assert.Equal(new[] { expected, expected }, queue.Jobs().Select(Text));
         }
 
@@ -103,6 +103,8 @@ namespace PrintXP.Tests
 
             Assert.True(RawPrinterHelper.SendFileToPrinter(queue.Name, path, "file"));
             Assert.Equal(bytes, queue.Jobs().Single());
+            // The file is closed again: it opens for writing with no sharing.
+            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]
@@ -116,6 +118,9 @@ namespace PrintXP.Tests
             Assert.Equal("{C1234", EpsonESCCommand.PrintBarcodeCode128(EpsonESCCommand.Code128.CodeC, "1234", false));
             Assert.Equal("\x1B!\x21", EpsonESCCommand.SetPrintMode(true, false, false, true, false));
             Assert.Equal("\x1B!\xB9", EpsonESCCommand.SetPrintMode(true, true, true, true, true));
+            Assert.Equal("\x1BG\x01", EpsonESCCommand.SetDoubleStrikeMode());
+            Assert.Equal("\x1Bt\x10", EpsonESCCommand.SetCharCodeTable(EpsonESCCommand.CharCode.WPC1252));
+            Assert.Equal("\u001Bc3\x0C", EpsonESCCommand.SetPaperSensors(false, false, true, true));
         }
     }
 }

@@ -177,13 +177,13 @@ namespace PrintXP.POSPrinter
                         addFontSize = int.Parse(clsConfig.codevals("CF124", 4));
                     break;
                 case "B00":
-                    if (clsConfig.codevals("CF124", 4) != null && clsConfig.codevals("CF124", 8).ToString() != "")
+                    if (clsConfig.codevals("CF124", 8) != null && clsConfig.codevals("CF124", 8).ToString() != "")
                         addFontSize = int.Parse(clsConfig.codevals("CF124", 8));
                     break;
                 case "K00":
                 case "K01":
                 case "K02":
-                    if (clsConfig.codevals("CF124", 4) != null && clsConfig.codevals("CF124", 9).ToString() != "")
+                    if (clsConfig.codevals("CF124", 9) != null && clsConfig.codevals("CF124", 9).ToString() != "")
                         addFontSize = int.Parse(clsConfig.codevals("CF124", 9));
                     break;
                 case "K03":
@@ -370,9 +370,10 @@ namespace PrintXP.POSPrinter
             {
                 for (int i = 0; i < _numcopy; i++)
                 {
-                    // Each copy starts on page 1 with no row printed.
+                    // Each copy starts on page 1 with no row printed, on the paper as it was before.
                     pageCount = 1;
                     lastElementInPreviousPage = null;
+                    m_PrintPaper = paper;
                     SetCalc();
 
                     if (SendStringToPrinter(m_strPrinterName, _docName) == false)
@@ -555,12 +556,15 @@ namespace PrintXP.POSPrinter
         private void setPrintContent(List<object[]> _al, clsPOSPrint.PRINTTYPE m_prttype)
         {
             Rectangle orginalRectangle = m_PrintPaper;
-            // Each page starts from the rectangle captured here, so Y goes back to the top while
-            // lastElementInPreviousPage carries the row position forward.
+            // Each page starts from the rectangle that SetCalc set up for the copy's first page,
+            // so Y goes back to the top while lastElementInPreviousPage carries the row position
+            // forward.
             // shouldContinueInAnotherPage is cleared first so a page that fits everything ends the
             // job.
             printPageHandler = delegate (Object Object, PrintPageEventArgs Event)
             {
+                if (pageCount == 1)
+                    orginalRectangle = m_PrintPaper;
                 m_PrintPaper = orginalRectangle;
                 shouldContinueInAnotherPage = false;
                 DrawBitmapOfReceipt(_al, Event.Graphics);
@@ -634,11 +638,13 @@ namespace PrintXP.POSPrinter
                                 Rectangle rect = new Rectangle(m_PrintPaper.X, m_PrintPaper.Y,
                                     m_PrintPaper.Width + 50, m_PrintPaper.Height);
                                 if (m[2].ToString().ToUpper() == "SMALL")
-                                    graphics.DrawString(m_LineSmall, new Font("System", 6),
-                                        m_SamllLinePrintFontColor, rect, format);
+                                    using (Font font = new Font("System", 6))
+                                        graphics.DrawString(m_LineSmall, font,
+                                            m_SamllLinePrintFontColor, rect, format);
                                 else
-                                    graphics.DrawString(m_Line1, new Font("System", m_fontSize),
-                                        m_PrintFontColor, rect, format);
+                                    using (Font font = new Font("System", m_fontSize))
+                                        graphics.DrawString(m_Line1, font,
+                                            m_PrintFontColor, rect, format);
                             }
                             else if (m[1].ToString().ToUpper() == "LINE2")
                             {
@@ -646,16 +652,18 @@ namespace PrintXP.POSPrinter
                                 format.Alignment = StringAlignment.Near;
                                 format.FormatFlags = StringFormatFlags.NoWrap;
                                 // 57 % of the divider size; 12.44 gives about 7.09 points.
-                                graphics.DrawString(m_Line2, new Font("System", m_fontSize * 0.57f),
-                                    m_PrintFontColor, m_PrintPaper, format);
+                                using (Font font = new Font("System", m_fontSize * 0.57f))
+                                    graphics.DrawString(m_Line2, font,
+                                        m_PrintFontColor, m_PrintPaper, format);
                             }
                             else if (m[1].ToString().ToUpper() == "LINE3")
                             {
                                 StringFormat format = new StringFormat();
                                 format.Alignment = StringAlignment.Near;
                                 format.FormatFlags = StringFormatFlags.NoWrap;
-                                graphics.DrawString(m_Line3, new Font("System", m_fontSize),
-                                    m_PrintFontColor, m_PrintPaper, format);
+                                using (Font font = new Font("System", m_fontSize))
+                                    graphics.DrawString(m_Line3, font,
+                                        m_PrintFontColor, m_PrintPaper, format);
                             }
                             else if (m[1].ToString().ToUpper() == "LINECONTINUOUS")
                             {
@@ -890,13 +898,15 @@ namespace PrintXP.POSPrinter
 
                             if (m_printableSize.Width < 190)
                             {
-                                graphics.DrawImage(new Bitmap(logo, new Size(200, 50)), 0, m_PrintPaper.Y);
+                                using (Bitmap small = new Bitmap(logo, new Size(200, 50)))
+                                    graphics.DrawImage(small, 0, m_PrintPaper.Y);
                             }
                             else
                             {
                                 if (custom_logo_size != null)
                                 {
-                                    logo = new Bitmap(logo, custom_logo_size.Value);
+                                    using (Image file = logo)
+                                        logo = new Bitmap(file, custom_logo_size.Value);
                                 }
 
                                 graphics.DrawImage(logo, m_PrintPaper.X, m_PrintPaper.Y,
@@ -918,11 +928,12 @@ namespace PrintXP.POSPrinter
                             // centres it. On narrow paper it is always drawn at 200 by 50 from x
                             // 0.
                             using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(m[1].ToString())))
+                            using (var img = Image.FromStream(ms))
                             {
-                                var img = Image.FromStream(ms);
                                 if (m_printableSize.Width < 190)
                                 {
-                                    graphics.DrawImage(new Bitmap(img, new Size(200, 50)), 0, m_PrintPaper.Y);
+                                    using (Bitmap small = new Bitmap(img, new Size(200, 50)))
+                                        graphics.DrawImage(small, 0, m_PrintPaper.Y);
                                 }
                                 else if (m[2].ToString() == "CENTER_X")
                                 {
@@ -970,7 +981,8 @@ namespace PrintXP.POSPrinter
                             {
                                 // Narrow paper requires custom_logo_size to be set; .Value throws
                                 // otherwise.
-                                logo1 = new Bitmap(logo1, this.custom_logo_size.Value);
+                                using (Image file = logo1)
+                                    logo1 = new Bitmap(file, this.custom_logo_size.Value);
                             }
 
                             graphics.DrawImage(logo1, 0, m_PrintPaper.Y, m_PrintPaper.Width, logo1.Height);
@@ -995,26 +1007,26 @@ namespace PrintXP.POSPrinter
                             {
                                 if (m_printableSize.Width < 190)
                                 {
-                                    graphics.DrawImage(SetShortBarcodeImage(m[2].ToString(), TYPE.CODE39), 0,
-                                        m_PrintPaper.Y);
+                                    using (Image barcode = SetShortBarcodeImage(m[2].ToString(), TYPE.CODE39))
+                                        graphics.DrawImage(barcode, 0, m_PrintPaper.Y);
                                 }
                                 else
                                 {
-                                    graphics.DrawImage(SetBarcodeImage(m[2].ToString(), TYPE.CODE39), 15,
-                                        m_PrintPaper.Y);
+                                    using (Image barcode = SetBarcodeImage(m[2].ToString(), TYPE.CODE39))
+                                        graphics.DrawImage(barcode, 15, m_PrintPaper.Y);
                                 }
                             }
                             else
                             {
                                 if (m_printableSize.Width < 190)
                                 {
-                                    graphics.DrawImage(SetShortBarcodeImage(m[2].ToString(), TYPE.CODE39), 0,
-                                        m_PrintPaper.Y);
+                                    using (Image barcode = SetShortBarcodeImage(m[2].ToString(), TYPE.CODE39))
+                                        graphics.DrawImage(barcode, 0, m_PrintPaper.Y);
                                 }
                                 else
                                 {
-                                    graphics.DrawImage(SetBarcodeImage(m[2].ToString(), TYPE.CODE39), 15,
-                                        m_PrintPaper.Y);
+                                    using (Image barcode = SetBarcodeImage(m[2].ToString(), TYPE.CODE39))
+                                        graphics.DrawImage(barcode, 15, m_PrintPaper.Y);
                                 }
                             }
 
@@ -1664,25 +1676,30 @@ namespace PrintXP.POSPrinter
                 m_PrintPaper.Width = m_PrintPaper.Width * 2;
                 m_PrintPaper.Height = m_PrintPaper.Height * 3;
 
-                Bitmap PrintBitmap = new Bitmap(m_PrintPaper.Width, m_PrintPaper.Height, PixelFormat.Format32bppArgb);
-                PrintBitmap.SetResolution(203, 150);
+                using (Bitmap PrintBitmap = new Bitmap(m_PrintPaper.Width, m_PrintPaper.Height, PixelFormat.Format32bppArgb))
+                {
+                    PrintBitmap.SetResolution(203, 150);
 
-                Graphics PrintGraphics;
-
-                PrintGraphics = Graphics.FromImage(PrintBitmap);
-
-                PrintGraphics.SmoothingMode = SmoothingMode.AntiAlias;
-                PrintGraphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
-                PrintGraphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
-                PrintGraphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
-                PrintGraphics.TextContrast = 12;
-
-
-                PrintGraphics.Clear(Color.White);
-                DrawBitmapOfReceipt(_al, PrintGraphics);
+                    using (Graphics PrintGraphics = Graphics.FromImage(PrintBitmap))
+                    {
+                        PrintGraphics.SmoothingMode = SmoothingMode.AntiAlias;
+                        PrintGraphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
+                        PrintGraphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
+                        PrintGraphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
+                        PrintGraphics.TextContrast = 12;
 
 
-                return new Bitmap(AutoCrop(new Bitmap(PrintBitmap, new Size(m_PrintPaper.Width, m_PrintPaper.Height))));
+                        PrintGraphics.Clear(Color.White);
+                        DrawBitmapOfReceipt(_al, PrintGraphics);
+
+
+                        // AutoCrop may return the scaled copy itself; a second Dispose of it does
+                        // nothing.
+                        using (Bitmap scaled = new Bitmap(PrintBitmap, new Size(m_PrintPaper.Width, m_PrintPaper.Height)))
+                        using (Image cropped = AutoCrop(scaled))
+                            return new Bitmap(cropped);
+                    }
+                }
             }
             finally
             {
@@ -2167,8 +2184,9 @@ namespace PrintXP.POSPrinter
         public Bitmap GetImageFromBase64(string base64)
         {
             Bitmap bitmap;
-            using (MemoryStream mem = new MemoryStream(Convert.FromBase64String(base64)))
-                bitmap = (Bitmap)Image.FromStream(mem);
+            // The image reads from its stream for as long as it lives, so the stream stays open.
+            MemoryStream mem = new MemoryStream(Convert.FromBase64String(base64));
+            bitmap = (Bitmap)Image.FromStream(mem);
             return bitmap;
         }
 

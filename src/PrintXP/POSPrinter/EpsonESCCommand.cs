@@ -592,9 +592,8 @@ namespace PrintXP.POSPrinter
         /// </summary>
         public static string SetDoubleStrikeMode()
         {
-            // Only ESC G is sent here, with no parameter byte. The printer reads whatever byte
-            // comes next as the parameter.
-            return ESCChar() + GetCharString(0x47);
+            // ESC G 1 turns it on.
+            return ESCChar() + GetCharString(0x47) + GetCharString((byte)ModeOnOff.On);
         }
         /// <summary>
         /// Cancel double-strike mode
@@ -638,7 +637,8 @@ namespace PrintXP.POSPrinter
             if (EnablePaperRollNearEndSensor2) n += 2;
             if (EnablePaperRollEndSensor1) n += 4;
             if (EnablePaperRollEndSensor2) n += 8;
-            return ESCChar() + GetCharString(0x63) + GetCharString(n);
+            // ESC c 3 n selects the sensors that signal paper end.
+            return ESCChar() + GetCharString(0x63) + GetCharString(0x33) + GetCharString(n);
         }
 
         /// <summary>
@@ -694,9 +694,8 @@ namespace PrintXP.POSPrinter
         {
 
             byte n = (byte)mode;
-            // The bytes come out as ESC, '(', 't', n. This differs from SelectCharTable, which
-            // sends ESC t n.
-            return ESCChar() + GetCharString(0x28) + GetCharString(0x74) + GetCharString(n);
+            // ESC t n, as SelectCharTable sends it.
+            return ESCChar() + GetCharString(0x74) + GetCharString(n);
         }
 
         /// <summary>

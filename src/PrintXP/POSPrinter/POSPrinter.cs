@@ -185,9 +185,9 @@ namespace PrintXP.POSPrinter
 
                             break;
                         case "CASH":  //80t Cash Open
-                            // This sends ESC p 0 with no pulse-time bytes. The drawer may wait
-                            // for, or consume, the following bytes.
-                            cmd = EpsonESCCommand.ESCChar() + "p" + (char)0x00;
+                            // ESC p 0 t1 t2: a 50 ms pulse on pin 2, then 240 ms off. Both times
+                            // stay under 128, so any ANSI code page keeps their bytes.
+                            cmd = EpsonESCCommand.OpenDrawer(EpsonESCCommand.DrawerKickMode.DrawerKickOut1, 25, 120);
                             break;
 
                         case "REVR":

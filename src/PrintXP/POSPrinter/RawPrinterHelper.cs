@@ -167,29 +167,37 @@ namespace PrintXP.POSPrinter
         // Returns true on success, false on failure.
         public static bool SendFileToPrinter(string szPrinterName, string szFileName, string docName)
         {
-            // Open the file.
-            FileStream fs = new FileStream(szFileName, FileMode.Open);
+            // Open the file; it is closed again however the send ends.
+            using (FileStream fs = new FileStream(szFileName, FileMode.Open))
             // Create a BinaryReader on the file.
-            BinaryReader br = new BinaryReader(fs);
-            // Dim an array of bytes big enough to hold the file's contents.
-            Byte[] bytes = new Byte[fs.Length];
-            bool success = false;
-            // Your unmanaged pointer.
-            IntPtr pUnmanagedBytes = new IntPtr(0);
-            // Convert.ToInt32 throws OverflowException for files of 2 GB or more.
-            int nLength = Convert.ToInt32(fs.Length);
-            // Read the contents of the file into the array.
-            bytes = br.ReadBytes(nLength);
-            // Allocate some unmanaged memory for those bytes.
-            pUnmanagedBytes = Marshal.AllocCoTaskMem(nLength);
-            // Copy the managed byte array into the unmanaged array.
-            Marshal.Copy(bytes, 0, pUnmanagedBytes, nLength);
-            // Send the unmanaged bytes to the printer.
-            success = SendBytesToPrinter(szPrinterName, pUnmanagedBytes, nLength, docName);
-            // Free the unmanaged memory that you allocated earlier.
-            Marshal.FreeCoTaskMem(pUnmanagedBytes);
+            using (BinaryReader br = new BinaryReader(fs))
+            {
+                // Dim an array of bytes big enough to hold the file's contents.
+                Byte[] bytes = new Byte[fs.Length];
+                bool success = false;
+                // Your unmanaged pointer.
+                IntPtr pUnmanagedBytes = new IntPtr(0);
+                // Convert.ToInt32 throws OverflowException for files of 2 GB or more.
+                int nLength = Convert.ToInt32(fs.Length);
+                // Read the contents of the file into the array.
+                bytes = br.ReadBytes(nLength);
+                // Allocate some unmanaged memory for those bytes.
+                pUnmanagedBytes = Marshal.AllocCoTaskMem(nLength);
+                try
+                {
+                    // Copy the managed byte array into the unmanaged array.
+                    Marshal.Copy(bytes, 0, pUnmanagedBytes, nLength);
+                    // Send the unmanaged bytes to the printer.
+                    success = SendBytesToPrinter(szPrinterName, pUnmanagedBytes, nLength, docName);
+                }
+                finally
+                {
+                    // Free the unmanaged memory that you allocated earlier.
+                    Marshal.FreeCoTaskMem(pUnmanagedBytes);
+                }
 
-            return success;
+                return success;
+            }
         }
 
         // When the function is given a string and a printer name,
@@ -217,10 +225,13 @@ namespace PrintXP.POSPrinter
             using (Graphics g = Graphics.FromImage(bitmap))
             {
                 g.SmoothingMode = SmoothingMode.AntiAlias;
-                Font f = new Font(fontName, 11, FontStyle.Regular, GraphicsUnit.Pixel);
-                g.FillRectangle(Brushes.Transparent, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
-                g.FillRectangle(recColor, 0, 0, width, height);
-                g.DrawString(str, f, new SolidBrush(textColor), 2, 3);
+                using (Font f = new Font(fontName, 11, FontStyle.Regular, GraphicsUnit.Pixel))
+                using (SolidBrush textBrush = new SolidBrush(textColor))
+                {
+                    g.FillRectangle(Brushes.Transparent, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+                    g.FillRectangle(recColor, 0, 0, width, height);
+                    g.DrawString(str, f, textBrush, 2, 3);
+                }
                 // The bitmap is written next to the executable, named after the text itself.
                 // Characters that are invalid in file names make Save throw.
                 bitmap.Save(Application.StartupPath + "\\" + str + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);

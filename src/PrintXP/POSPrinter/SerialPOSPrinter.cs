@@ -101,8 +101,11 @@ namespace PrintXP.POSPrinter
                 for (int i = 0; i < _numcopy; i++)
                 {
                     // Pumps Windows messages between copies so the UI stays responsive during long
-                    // serial writes. This allows re-entrant UI events to run during the call.
+                    // serial writes. This allows re-entrant UI events to run during the call, and a
+                    // print among them closes the port when it ends, so it is opened again here.
                     Application.DoEvents();
+                    if (!this.serialPort.IsOpen)
+                        this.serialPort.Open();
                     byte[] content_byte_array = this.GetContentByte(content, m_strLanguage);
                     if (this.m_prttype == CALDEFEN.clsPOSPrint.PRINTTYPE.PD3000)
                     {
@@ -139,9 +142,10 @@ namespace PrintXP.POSPrinter
 
                         foreach (byte data in content_byte_array)
                         {
-                            // While DSR is held, waiting lasts about 1 ms per loop. The count is
-                            // never reset, so the limit of 50 covers the whole job, not each byte.
-                            // Exceeding it returns -4.
+                            // While DSR is held, waiting lasts about 1 ms per loop. The count starts
+                            // again for each byte, so the limit of 50 covers one wait. Exceeding it
+                            // returns -4.
+                            count = 0;
                             while (serialPort.DsrHolding)
                             {
                                 System.Threading.Thread.Sleep(1);
@@ -176,13 +180,13 @@ namespace PrintXP.POSPrinter
             }
             finally
             {
-                // Exit runs before Close, so another thread may open the port before this call has
+                // Close runs before Exit, so another thread opens the port only after this call has
                 // closed it.
-                Monitor.Exit(this.serialPort);
                 if (this.serialPort.IsOpen)
                 {
                     this.serialPort.Close();
                 }
+                Monitor.Exit(this.serialPort);
             }
 
             return 0;
