@@ -35,17 +35,21 @@ namespace CALDEFEN
 				}
 
 				// The port is probed through inpout32 first. A reading of 127 skips the copy. An
-				// unknown LPT name gets address 0 and is never written.
+				// unknown LPT name gets address 0 and is never written. Either returns -1.
 				if (ReadPort(adress) != 127 && adress != 0)
 				{
 					File.Copy(tmpfilename, printer);
+				}
+				else
+				{
+					return -1;
 				}
 			}
 			else
 			{
 				File.Copy(tmpfilename, printer);
 			}
-			// Always returns 0. Failures show up only as exceptions from File.Copy.
+			// 0 once copied. A failed copy shows up as an exception from File.Copy.
 			return 0;
 		}
 	}

@@ -37,8 +37,8 @@ namespace CALDEFEN
 
         /// <summary>
         /// Serial constructor. The port is set up only when the name starts with "COM" and the port
-        /// is present on this machine. In every other case m_bserial stays false and PrintData
-        /// falls through to the print-queue route.
+        /// is present on this machine. Otherwise m_bserial stays false, and PrintData returns -2
+        /// for a "COM" name and takes the print-queue route for any other.
         /// </summary>
         public clsPOSPrint(string _portname, int speed, int databit, Parity _pbit, Handshake _handshake, PRINTTYPE _prttype, ZENMETOR.Util.clsConfig.ThreeLetterISORegionName _enmRegion)
         {
@@ -95,9 +95,9 @@ namespace CALDEFEN
         public override int PrintData(System.Collections.ArrayList _al, int _numcopy, string docName)
         {
             // Used for EP500 only. It caps the DSR polling at about 50 one-millisecond sleeps,
-            // counted across the whole job rather than per byte.
+            // counted for each byte.
             int MAX_SERIALCHK_TIMES = 50;
-            if (m_sport == null && m_portname.StartsWith("COM") && string.IsNullOrEmpty(m_portname)) return -2;
+            if (m_sport == null && (m_portname.StartsWith("COM") || string.IsNullOrEmpty(m_portname))) return -2;
 
             // The content is built once from the line list and the printer type, then sent again
             // for every copy.
@@ -129,8 +129,11 @@ namespace CALDEFEN
                     for (int id = 0; id < _numcopy; id++)
                     {
                         // Pumps the WinForms message loop between copies so the UI thread keeps
-                        // responding during a long serial job.
+                        // responding during a long serial job. A print run from there closes the
+                        // port when it ends, so it is opened again here.
                         Application.DoEvents();
+                        if (!m_sport.IsOpen)
+                            m_sport.Open();
 
                         // Encoding.Default is the system ANSI code page, so the same text can give
                         // different bytes on machines with different regional settings.
@@ -143,13 +146,14 @@ namespace CALDEFEN
                             int COUNT = 0;
                             foreach (byte b in btemp)
                             {
+                                COUNT = 0;
                                 while (m_sport.DsrHolding == false)
                                 {
                                     Thread.Sleep(1);
                                     COUNT++;
-                                    // COUNT is never reset, so the 50-tick budget covers the whole
-                                    // job. Returning here still runs the finally block, which
-                                    // closes the port.
+                                    // COUNT starts again for each byte, so the 50-tick budget
+                                    // covers one wait. Returning here still runs the finally
+                                    // block, which closes the port.
                                     if (COUNT > MAX_SERIALCHK_TIMES)
                                     {
                                         Console.WriteLine("Time Out Error");
@@ -177,12 +181,11 @@ namespace CALDEFEN
                 finally
                 {
 
-                    // The port is closed and disposed after every job, successful or not. A later
-                    // PrintData on the same instance therefore finds a disposed port.
-                    Monitor.Exit(m_sport);
-
+                    // The port is closed after every job, successful or not, before another thread
+                    // may take it; Dispose frees it.
                     if (m_sport.IsOpen) m_sport.Close();
-                    m_sport.Dispose();
+
+                    Monitor.Exit(m_sport);
                 }
             }
             else

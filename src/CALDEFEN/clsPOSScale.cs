@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Text;
 using PrintXP;
@@ -237,7 +238,7 @@ namespace CALDEFEN
             {
                 int ret = -100;
                 String temp = "";
-                if (!sport.IsOpen)
+                if (sport == null || !sport.IsOpen)
                 {
                     OpenWeight();
                 }
@@ -281,18 +282,22 @@ namespace CALDEFEN
 
                 if (!string.IsNullOrEmpty(temp))
                 {
-                    // The reply must contain a CR. Otherwise dweight is left untouched and 0 is
-                    // still returned.
+                    // The reply must contain a CR. Otherwise dweight is left untouched and -4 is
+                    // returned.
                     String[] word = temp.Split('\r');
                     if (word.Length != 1)
                     {
                         Console.Write(word[0]);
                         // The last two characters, taken as the unit, are cut off before parsing.
-                        // Example: "  12.34kg" gives 12.34.
-                        if (!Double.TryParse(word[0].Trim().Substring(0, word[0].Trim().Length - 2), out dweight))
+                        // Example: "  12.34kg" gives 12.34, whatever the culture.
+                        if (!Double.TryParse(word[0].Trim().Substring(0, word[0].Trim().Length - 2), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dweight))
                         {
                             ret = -4;
                         }
+                    }
+                    else
+                    {
+                        ret = -4;
                     }
                 }
                 else
@@ -338,8 +343,8 @@ namespace CALDEFEN
 
 
 
-                    // Only the first buffered character is checked. Bytes that arrive between an
-                    // ACK and the frame are judged by whatever came first.
+                    // Only the first buffered character is checked. What starts with neither ACK nor
+                    // SOH is dropped, so the next ACK or frame is read.
                     if (temp.ToCharArray()[0] == (char)6)
                     {
                         temp = "";
@@ -352,9 +357,10 @@ namespace CALDEFEN
                             try
                             {
                                 object nstr = temp.Substring(4, 6);
+                                double weight;
                                 // Throws, and is swallowed, when nobody is subscribed to Notify. A
-                                // value that does not parse also produces no event.
-                                Notify(Convert.ToDouble(nstr));
+                                // value that does not parse is reported as 0, as errors are below.
+                                Notify(Double.TryParse(nstr.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out weight) ? weight : 0);
                             }
                             catch
                             {
@@ -372,6 +378,10 @@ namespace CALDEFEN
                                 sport = null;
                             }
                         }
+                    }
+                    else if (temp.ToCharArray()[0] != (char)1)
+                    {
+                        temp = "";
                     }
                 }
             }

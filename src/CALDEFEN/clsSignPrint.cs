@@ -19,6 +19,7 @@ namespace CALDEFEN
 		{
 			string result;
 			FileStream fstream = null;
+			Bitmap myBitmap = null;
 			try
 			{
 				byte[] warray = new byte[8];
@@ -30,7 +31,7 @@ namespace CALDEFEN
 				{
 					// The file is opened twice. Bitmap is used only for width and height, and the
 					// pixel bytes come straight from the file stream.
-					Bitmap myBitmap = new Bitmap(path);
+					myBitmap = new Bitmap(path);
 					fstream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Read);
 					int Length = Convert.ToInt32(fstream.Length);
 					if (Length == 0)
@@ -96,6 +97,10 @@ namespace CALDEFEN
 				if (fstream != null)
 				{
 					fstream.Close();
+				}
+				if (myBitmap != null)
+				{
+					myBitmap.Dispose();
 				}
 			}
 			return result;

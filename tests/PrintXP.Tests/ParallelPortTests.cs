@@ -43,12 +43,12 @@ namespace PrintXP.Tests
         }
 
         [Fact]
-        public void ABusyPortOrAnUnknownPortIsNeverWritten()
+        public void ABusyPortOrAnUnknownPortIsNeverWrittenAndFails()
         {
             Environment.SetEnvironmentVariable("INPOUT32_STATUS", "127");
-            Assert.Equal(0, new LPTPOSPrinter("LPT1", clsPOSPrint.PRINTTYPE.EP500, "").PrintData(lines, 1));
+            Assert.Equal(-2, new LPTPOSPrinter("LPT1", clsPOSPrint.PRINTTYPE.EP500, "").PrintData(lines, 1));
             Environment.SetEnvironmentVariable("INPOUT32_STATUS", null);
-            Assert.Equal(0, new clsPOSPrint("LPT3", clsPOSPrint.PRINTTYPE.EP500, "").PrintData(lines, 1));
+            Assert.Equal(-2, new clsPOSPrint("LPT3", clsPOSPrint.PRINTTYPE.EP500, "").PrintData(lines, 1));
 
             Assert.False(File.Exists("LPT1"));
             Assert.False(File.Exists("LPT3"));
