@@ -168,7 +168,8 @@ namespace PrintXP
 
         /// <summary>
         /// Opens the port lazily on first use. The fixed command layout is
-        /// "CPG,&lt;number&gt;,03,1" followed by CRLF.
+        /// "CPG,&lt;number&gt;,03,1" followed by CRLF. A port that did not open, or a failed
+        /// write, throws to the caller.
         /// </summary>
         public void SendPager(string Pagerno)
         {
@@ -176,16 +177,7 @@ namespace PrintXP
             if (p_serial == null || !p_serial.IsOpen) Pager_Init();
             string StrCMD = "CPG," + Pagerno + ",03,1\r\n";
             byte[] byteCMD = Encoding.ASCII.GetBytes(StrCMD);
-            try
-            {
-
-                // Write errors are swallowed. If Pager_Init failed to create or open the port, the
-                // call is silently lost.
-                p_serial.Write(byteCMD, 0, byteCMD.Length);
-            }
-            catch
-            {
-            }
+            p_serial.Write(byteCMD, 0, byteCMD.Length);
         }
 
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -61,26 +62,62 @@ namespace PrintXP.Tests
             Assert.Equal("W" + Environment.NewLine, request);
         }
 
+        /// <summary>
+        /// Runs test where ',' is the decimal separator and '.' groups thousands.
+        /// </summary>
+        private static void UnderCommaCulture(Action test)
+        {
+            CultureInfo previous = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                test();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
+        public void DottedReadingsReadAlikeUnderACommaCulture()
+        {
+            UnderCommaCulture(() =>
+            {
+                string request;
+                double weight;
+                Assert.Equal(0, ReadWeight("AB6702", "  12.34kg\r\x03", out request, out weight));
+                Assert.Equal(12.34, weight);
+                var lb = WeightInfo.WeightUnit.lb;
+                Assert.Equal(1.25, Parse(typeof(AveryWeightScale), "1.25LB S00", lb).Weight);
+                Assert.Equal(1.25, Parse(typeof(AveryWeightScale_6712), "1.25LB 0P", lb).Weight);
+                Assert.Equal(1.25, Parse(typeof(RadWagWeightScale), "SUI 1.250 lb\r\n", lb).Weight);
+            });
+        }
+
         [Fact]
         public void CasScaleAnswersEnquiryWithAFrameThatRaisesNotify()
         {
-            using (var pty = new PtyPair())
+            UnderCommaCulture(() =>
             {
-                var scale = new clsPOSScale(pty.Port, "CAS-SW-I");
-                double notified = -1, unused = 0;
-                scale.Notify += weight => notified = weight;
+                using (var pty = new PtyPair())
+                {
+                    var scale = new clsPOSScale(pty.Port, "CAS-SW-I");
+                    double notified = -1, unused = 0;
+                    scale.Notify += weight => notified = weight;
 
-                Assert.Equal(0, scale.OpenWeight());
-                Assert.Equal(0, scale.ReadWeight(ref unused));
-                Assert.Equal("\x05", pty.Read(1));
-                SerialPort port = PtyPair.Field<SerialPort>(scale, "sport");
-                pty.Reply(port, "\x06");
-                Assert.Equal("\x11", pty.Read(1));
-                pty.Reply(port, "\x01ST, 1.250kg\r\n");
+                    Assert.Equal(0, scale.OpenWeight());
+                    Assert.Equal(0, scale.ReadWeight(ref unused));
+                    Assert.Equal("\x05", pty.Read(1));
+                    SerialPort port = PtyPair.Field<SerialPort>(scale, "sport");
+                    pty.Reply(port, "\x06");
+                    Assert.Equal("\x11", pty.Read(1));
+                    pty.Reply(port, "\x01ST, 1.250kg\r\n");
 
-                Assert.Equal(1.25, notified);
-                Assert.False(port.IsOpen);
-            }
+                    Assert.Equal(1.25, notified);
+                    Assert.False(port.IsOpen);
+                }
+            });
         }
 
         private static void Follow(Func<SerialPort, IWeightScale> make, string query, string reply, WeightInfo expected)

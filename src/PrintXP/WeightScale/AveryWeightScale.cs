@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 
 
@@ -222,7 +223,15 @@ namespace PrintXP.WeightScale
                 }
                 if (sport.IsOpen)
                 {
-                    this._receivedData = sport.ReadExisting();
+                    try
+                    {
+                        this._receivedData = sport.ReadExisting();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // Close, on another thread, shut the port after the check above.
+                        return;
+                    }
                     WeightInfo winfo = parseWeightInfo(this._receivedData, this._scaleunit);
                     CurrentWeightInfo = winfo;
                     WeightScaleResponseArgs arg = new WeightScaleResponseArgs();
@@ -290,9 +299,8 @@ namespace PrintXP.WeightScale
             }
 
 
-            // The parse uses the current culture, so a ',' decimal separator changes how the
-            // number is read.
-            if (double.TryParse(numeric, out dweight))
+            // The scale writes '.' as its decimal point, whatever this machine's culture.
+            if (double.TryParse(numeric, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dweight))
             {
                 wi = new WeightInfo(dweight, unit, status, dec);
             }

@@ -59,8 +59,9 @@ namespace PrintXP.WeightScale
                 status = WeightInfo.ScaleStatus.Zeroed;
             }
             // Unparseable text still returns a reading with weight 0, keeping the derived status
-            // and decimal places.
-            if (double.TryParse(wstr, out wvalue))
+            // and decimal places. The '.' is the decimal point, whatever the culture.
+            if (double.TryParse(wstr, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                System.Globalization.CultureInfo.InvariantCulture, out wvalue))
             {
                 winfo = new WeightInfo(wvalue, unit, status, dp);
             }

@@ -225,7 +225,15 @@ namespace PrintXP.WeightScale
                 }
                 if (sport.IsOpen)
                 {
-                    this._receivedData = sport.ReadExisting();
+                    try
+                    {
+                        this._receivedData = sport.ReadExisting();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // Close, on another thread, shut the port after the check above.
+                        return;
+                    }
                     WeightInfo winfo = parseWeightInfo(this._receivedData, this._scaleunit);
                     CurrentWeightInfo = winfo;
                     WeightScaleResponseArgs arg = new WeightScaleResponseArgs();

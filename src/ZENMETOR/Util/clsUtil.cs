@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace ZENMETOR.Util
@@ -52,12 +53,13 @@ namespace ZENMETOR.Util
         }
 
         /// <summary>
-        /// A number in the current culture; 0 when it does not parse, logged when logError is set.
+        /// A number with '.' as its decimal point, as devices write it, whatever the culture; 0
+        /// when it does not parse, logged when logError is set.
         /// </summary>
         public static double str2float(string value, bool logError)
         {
             double number;
-            if (double.TryParse(value, out number))
+            if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
                 return number;
             if (logError)
                 writeerrlog("str2float: not a number: " + value, true);
