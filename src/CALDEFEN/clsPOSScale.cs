@@ -357,10 +357,9 @@ namespace CALDEFEN
                             try
                             {
                                 object nstr = temp.Substring(4, 6);
-                                double weight;
                                 // Throws, and is swallowed, when nobody is subscribed to Notify. A
                                 // value that does not parse is reported as 0, as errors are below.
-                                Notify(Double.TryParse(nstr.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out weight) ? weight : 0);
+                                Notify(ZENMETOR.Util.clsUtil.str2float(nstr.ToString(), false));
                             }
                             catch
                             {
