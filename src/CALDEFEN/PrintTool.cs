@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -11,32 +10,32 @@ namespace CALDEFEN
 	public class PrintTool
 	{
 		[DllImport("inpout32.dll", EntryPoint = "Inp32")]
-		private static extern int ReadPort(int adress);
+		private static extern int ReadPort(int address);
 
 		public int SendToPrint(string printer, string buffer)
 		{
 			// The temp file sits in the current directory under a fixed name, so two calls at the
 			// same time overwrite each other's data.
 			string tmpfilename = Path.Combine(Directory.GetCurrentDirectory().Trim(), "prttmp.dat");
-			FileStream fs2 = File.Create(tmpfilename);
-			fs2.Write(Encoding.Default.GetBytes(buffer), 0, Encoding.Default.GetBytes(buffer).Length);
-			fs2.Flush();
-			fs2.Close();
+			FileStream fs = File.Create(tmpfilename);
+			fs.Write(Encoding.Default.GetBytes(buffer), 0, Encoding.Default.GetBytes(buffer).Length);
+			fs.Flush();
+			fs.Close();
 			if (printer.StartsWith("LPT"))
 			{
-				int adress = 0;
+				int address = 0;
 				if (printer == "LPT1")
 				{
-					adress = 889;
+					address = 889;
 				}
 				else if (printer == "LPT2")
 				{
-					adress = 633;
+					address = 633;
 				}
 
 				// The port is probed through inpout32 first. A reading of 127 skips the copy. An
 				// unknown LPT name gets address 0 and is never written. Either returns -1.
-				if (ReadPort(adress) != 127 && adress != 0)
+				if (ReadPort(address) != 127 && address != 0)
 				{
 					File.Copy(tmpfilename, printer);
 				}

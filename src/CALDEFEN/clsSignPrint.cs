@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -22,7 +21,7 @@ namespace CALDEFEN
 			Bitmap myBitmap = null;
 			try
 			{
-				byte[] warray = new byte[8];
+				byte[] header = new byte[8];
 				if (path.Trim() == "")
 				{
 					result = "";
@@ -33,56 +32,50 @@ namespace CALDEFEN
 					// pixel bytes come straight from the file stream.
 					myBitmap = new Bitmap(path);
 					fstream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Read);
-					int Length = Convert.ToInt32(fstream.Length);
-					if (Length == 0)
+					int length = Convert.ToInt32(fstream.Length);
+					if (length == 0)
 					{
 						result = "";
 					}
 					else
 					{
-						warray[0] = 29;
-						warray[1] = 118;
-						warray[2] = 48;
-						warray[3] = 0;
+						header[0] = 29;
+						header[1] = 118;
+						header[2] = 48;
+						header[3] = 0;
 						// Width is in bytes, which is pixels / 8, split low byte then high byte.
 						// Example: 384 px gives 48 bytes, so 48 and 0. Widths that are not a
 						// multiple of 8 lose their last pixels.
-						warray[4] = Convert.ToByte(myBitmap.Width / 8 & 255);
-						warray[5] = Convert.ToByte((myBitmap.Width / 8 & -256) / 256);
+						header[4] = Convert.ToByte(myBitmap.Width / 8 & 255);
+						header[5] = Convert.ToByte((myBitmap.Width / 8 & -256) / 256);
 						// Height is in rows, low byte then high. Example: 300 rows gives 44 and 1,
 						// since 1*256+44 = 300.
-						warray[6] = Convert.ToByte(myBitmap.Height & 255);
-						warray[7] = Convert.ToByte((myBitmap.Height & -256) / 256);
-						string tempstring = "";
-						tempstring += Encoding.BigEndianUnicode.GetString(warray, 0, warray.Length);
+						header[6] = Convert.ToByte(myBitmap.Height & 255);
+						header[7] = Convert.ToByte((myBitmap.Height & -256) / 256);
 						StringBuilder sb = new StringBuilder();
 						// ISO-8859-1 turns each byte into the char of the same code, so the header
 						// and the raster keep their bytes.
 						Encoding raster = Encoding.GetEncoding(28591);
-						sb.Append(raster.GetChars(warray, 0, warray.Length));
-						string body = "";
-						sb.Append(body);
+						sb.Append(raster.GetChars(header, 0, header.Length));
 						int span = myBitmap.Width / 8;
-						int sy = myBitmap.Height;
-						byte[] btempimagedata = new byte[span];
-						char[] ctempimagedata = new char[span];
+						int height = myBitmap.Height;
+						byte[] rowBytes = new byte[span];
 						// The rows are read from the end of the file backwards, because a
 						// bottom-up bitmap stores its last row first. This assumes there is no
 						// padding between rows.
-						int startPos = Length - span;
-						for (int i3 = 0; i3 < sy; i3++)
+						int startPos = length - span;
+						for (int row = 0; row < height; row++)
 						{
-							fstream.Seek((long)startPos, SeekOrigin.Begin);
-							fstream.Read(btempimagedata, 0, btempimagedata.Length);
+							fstream.Seek(startPos, SeekOrigin.Begin);
+							fstream.Read(rowBytes, 0, rowBytes.Length);
 							startPos -= span;
-							for (int i4 = 0; i4 < span; i4++)
+							for (int column = 0; column < span; column++)
 							{
 								// 255 - b inverts every byte, so set pixel bits come out as
 								// printed dots.
-								btempimagedata[i4] = Convert.ToByte(Math.Abs((int)(btempimagedata[i4] - 255)));
+								rowBytes[column] = Convert.ToByte(Math.Abs(rowBytes[column] - 255));
 							}
-							tempstring += Encoding.ASCII.GetString(btempimagedata, 0, btempimagedata.Length);
-							sb.Append(raster.GetChars(btempimagedata, 0, btempimagedata.Length));
+							sb.Append(raster.GetChars(rowBytes, 0, rowBytes.Length));
 						}
 						result = sb.ToString();
 					}
