@@ -327,9 +327,6 @@ namespace CALDEFEN
         {
             try
             {
-                // BytesToRead is read again below, so numBytes goes unused.
-                int numBytes = sport.BytesToRead;
-
                 byte[] strBuff = null;
                 int resSize = 0;
 
@@ -345,21 +342,20 @@ namespace CALDEFEN
 
                     // Only the first buffered character is checked. What starts with neither ACK nor
                     // SOH is dropped, so the next ACK or frame is read.
-                    if (temp.ToCharArray()[0] == (char)6)
+                    if (temp[0] == (char)6)
                     {
                         temp = "";
                         sport.Write(Convert.ToString((char)17));
                     }
-                    else if (temp.ToCharArray()[0] == (char)1 && temp.Length >= 14)
+                    else if (temp[0] == (char)1 && temp.Length >= 14)
                     {
                         try
                         {
                             try
                             {
-                                object nstr = temp.Substring(4, 6);
                                 // Throws, and is swallowed, when nobody is subscribed to Notify. A
                                 // value that does not parse is reported as 0, as errors are below.
-                                Notify(ZENMETOR.Util.clsUtil.str2float(nstr.ToString(), false));
+                                Notify(ZENMETOR.Util.clsUtil.str2float(temp.Substring(4, 6), false));
                             }
                             catch
                             {
@@ -378,7 +374,7 @@ namespace CALDEFEN
                             }
                         }
                     }
-                    else if (temp.ToCharArray()[0] != (char)1)
+                    else if (temp[0] != (char)1)
                     {
                         temp = "";
                     }
@@ -386,10 +382,9 @@ namespace CALDEFEN
             }
             catch
             {
-                double t = 0;
                 // On any error, a weight of 0 is reported. This throws out of the handler if
                 // Notify has no subscribers.
-                Notify(t);
+                Notify(0);
             }
 
         }
