@@ -253,18 +253,8 @@ namespace PrintXP.WeightScale
         /// </summary>
         protected virtual WeightInfo parseWeightInfo(string wstring, WeightInfo.WeightUnit unit)
         {
-
-            string sunit = unit.ToString().ToUpper();
             string wstr = wstring.ToUpper();
-            // numeric is worked out here but never used. Only the SUI line below decides the
-            // result.
-            int idx = wstr.Trim().IndexOf(sunit);
-            string numeric = "";
-            if (idx >= 0)
-            {
-                numeric = wstr.Trim().Substring(0, idx);
-            }
-            WeightInfo.WeightUnit sunit2 = WeightInfo.WeightUnit.Unknown;
+            WeightInfo.WeightUnit parsedUnit = WeightInfo.WeightUnit.Unknown;
             double dweight = 0;
 
             if(wstr.Length > 0)
@@ -281,16 +271,16 @@ namespace PrintXP.WeightScale
                     {
                         return new WeightInfo(0, WeightInfo.WeightUnit.Unknown, WeightInfo.ScaleStatus.Unknown, 0);
                     }
-                    // If the letters are not a WeightUnit name, sunit2 becomes the default value
+                    // If the letters are not a WeightUnit name, parsedUnit becomes the default value
                     // of the enum.
-                    Enum.TryParse<WeightInfo.WeightUnit>(alphastring, true, out sunit2);
+                    Enum.TryParse<WeightInfo.WeightUnit>(alphastring, true, out parsedUnit);
                     dweight = ZENMETOR.Util.clsUtil.str2float(numeric_match.Groups["Numeric"].Value, false);
 
                 }
             }
 
 
-            return new WeightInfo(dweight, sunit2, WeightInfo.ScaleStatus.Stable, 0);
+            return new WeightInfo(dweight, parsedUnit, WeightInfo.ScaleStatus.Stable, 0);
         }
         #endregion
 
