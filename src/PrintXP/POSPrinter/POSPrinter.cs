@@ -202,8 +202,8 @@ namespace PrintXP.POSPrinter
                             cmd = EpsonESCCommand.ESCChar() + "r" + (char)int.Parse(cmds[1]);
                             break;
                         case "SIGN":
-                            CALDEFEN.clsSignPrint dis = new CALDEFEN.clsSignPrint();
-                            cmd = dis.SignPrint(cmds[1].ToString());
+                            CALDEFEN.clsSignPrint signPrint = new CALDEFEN.clsSignPrint();
+                            cmd = signPrint.SignPrint(cmds[1]);
                             break;
 
                     }

@@ -128,7 +128,7 @@ namespace PrintXP.POSPrinter
 
                         this.serialPort.BaudRate = 2400;
 
-                        this.serialPort.Write(content.Trim().ToString());
+                        this.serialPort.Write(content.Trim());
                         this.serialPort.Close();
 
 
