@@ -545,15 +545,13 @@ namespace PrintXP.POSPrinter
         {
             // The flags add up to one bit mask for ESC !. For example, FontB plus DoubleWidth
             // gives 1 + 0x20 = 0x21. All flags set gives 0xB9, which still fits in a byte.
-            string code = ("");
             byte n = 0;
             if (FontB) n += 1;
             if (Emphasized) n += 8;
             if (DoubleHeight) n += 0x10;
             if (DoubleWidth) n += 0x20;
             if (Underline) n += 0x80;
-            code = ESCChar() + GetCharString(0x21) + GetCharString(n);
-            return code;
+            return ESCChar() + GetCharString(0x21) + GetCharString(n);
         }
 
         /// <summary>
@@ -819,8 +817,8 @@ namespace PrintXP.POSPrinter
         /// </summary>
         /// <param name="code">CODE128 Sub-code type</param>
         /// <param name="barcode">Barcode string</param>
-        /// <param name="NoEscCommand">When false, only the code string is returned; when true, it is wrapped in the ESC/POS command</param>
-        public static string PrintBarcodeCode128(Code128 code, string barcode, bool NoEscCommand)
+        /// <param name="WithEscCommand">When false, only the code string is returned; when true, it is wrapped in the ESC/POS command</param>
+        public static string PrintBarcodeCode128(Code128 code, string barcode, bool WithEscCommand)
         {
             // An undefined Code128 value leaves no start-code prefix, so only the raw barcode is
             // used.
@@ -837,9 +835,8 @@ namespace PrintXP.POSPrinter
                     break;
             }
             textstring += barcode;
-            // Despite its name, NoEscCommand = true is the case that adds the GS k wrapper. False
-            // returns only the prefixed data.
-            if (!NoEscCommand) return textstring;
+            // Without the command, only the prefixed data is returned.
+            if (!WithEscCommand) return textstring;
             // The length byte counts the "{X" prefix too. For example, "{B" plus "12345" gives 7.
             // GetCharString goes through Convert.ToChar, so lengths above 255 produce a char that
             // does not fit in one byte.
