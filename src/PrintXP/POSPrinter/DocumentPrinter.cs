@@ -173,17 +173,17 @@ namespace PrintXP.POSPrinter
             switch (_strLanguage)
             {
                 case "R00":
-                    if (clsConfig.codevals("CF124", 4) != null && clsConfig.codevals("CF124", 4).ToString() != "")
+                    if (clsConfig.codevals("CF124", 4) != null && clsConfig.codevals("CF124", 4) != "")
                         addFontSize = int.Parse(clsConfig.codevals("CF124", 4));
                     break;
                 case "B00":
-                    if (clsConfig.codevals("CF124", 8) != null && clsConfig.codevals("CF124", 8).ToString() != "")
+                    if (clsConfig.codevals("CF124", 8) != null && clsConfig.codevals("CF124", 8) != "")
                         addFontSize = int.Parse(clsConfig.codevals("CF124", 8));
                     break;
                 case "K00":
                 case "K01":
                 case "K02":
-                    if (clsConfig.codevals("CF124", 9) != null && clsConfig.codevals("CF124", 9).ToString() != "")
+                    if (clsConfig.codevals("CF124", 9) != null && clsConfig.codevals("CF124", 9) != "")
                         addFontSize = int.Parse(clsConfig.codevals("CF124", 9));
                     break;
                 case "K03":
@@ -518,8 +518,6 @@ namespace PrintXP.POSPrinter
         // SendStringToPrinter
         private bool SendStringToPrinter(string _strPrinterName, string _docName)
         {
-            string strErr = null;
-
             try
             {
                 if (string.IsNullOrEmpty(_strPrinterName))
@@ -544,8 +542,7 @@ namespace PrintXP.POSPrinter
             catch (Exception ex)
             {
                 clsUtil.writeerrlog(
-                    "SendStringToPrinter exception:" + ex.ToString() + Environment.NewLine +
-                    strErr, true);
+                    "SendStringToPrinter exception:" + ex.ToString() + Environment.NewLine, true);
                 ErrorOccuredWhilePrinting?.Invoke(ex);
                 return false;
             }
@@ -1762,7 +1759,7 @@ namespace PrintXP.POSPrinter
             for (int i = 0; i < rgb[0].Length; i++)
             {
                 int x = i % width;
-                int y = (int)Math.Floor((decimal)(i / width)); // 0부터 시작함.
+                int y = i / width; // 0부터 시작함.
                 // A pixel with every channel at or above 242 (95 % of 255) counts as background.
                 int max = 255 * thresh_hold / 100;
 
@@ -1791,7 +1788,7 @@ namespace PrintXP.POSPrinter
 
                 if (x == width - 1)
                 {
-                    bottom_found = (temp_count < width) ? true : false;
+                    bottom_found = temp_count < width;
                     temp_count = 0;
                 }
             }
@@ -1858,7 +1855,7 @@ namespace PrintXP.POSPrinter
             // Unknown names give default near alignment; RIGHTTOLEFT sets only the direction.
             StringFormat ReturnFormat = new StringFormat();
 
-            switch (_strFormat.ToString().ToUpper())
+            switch (_strFormat.ToUpper())
             {
                 case "CENTER":
                     ReturnFormat.Alignment = StringAlignment.Center;
@@ -1899,7 +1896,7 @@ namespace PrintXP.POSPrinter
             // Anything but RED gives black.
             SolidBrush retvBrush = new SolidBrush(Color.Black);
 
-            switch (_strColor.ToString().ToUpper())
+            switch (_strColor.ToUpper())
             {
                 case "RED":
                     retvBrush = new SolidBrush(Color.Red);
@@ -1937,7 +1934,7 @@ namespace PrintXP.POSPrinter
             // of REVR boxes. Example: FONT3 with addFontSize 2 gives a gap of 5 and, through
             // GetFont, a 14-point font. Names not listed here, such as FJIJ or UNDERLINE1_BOLD,
             // get gap 1 and padding 1 while GetFont still returns their font.
-            switch (_strFont.ToString().ToUpper())
+            switch (_strFont.ToUpper())
             {
                 case "FONT1":
                     m_PrinterPointY = 1 + (int)addFontSize;
@@ -2055,7 +2052,7 @@ namespace PrintXP.POSPrinter
         /// </summary>
         public Font GetFont(string str)
         {
-            switch (str.ToString().ToUpper())
+            switch (str.ToUpper())
             {
                 case "FONT1":
                     return new Font("System", 8 + addFontSize, FontStyle.Regular);
