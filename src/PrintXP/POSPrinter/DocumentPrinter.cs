@@ -47,7 +47,7 @@ namespace PrintXP.POSPrinter
         /// <summary>
         /// 구분선 작은폰트 색
         /// </summary>
-        private SolidBrush m_SamllLinePrintFontColor = new SolidBrush(Color.LightGray);
+        private SolidBrush m_SmallLinePrintFontColor = new SolidBrush(Color.LightGray);
         /// <summary>
         /// Print Document
         /// </summary>
@@ -408,9 +408,9 @@ namespace PrintXP.POSPrinter
             // m_Line3 gets the saved m_Line1, which has the same dashes as the original m_Line3.
             int width = customWidth ?? 576;
             float oldSize = m_fontSize;
-            float adoldSize = addFontSize;
-            var ol1 = m_Line1;
-            var ol2 = m_Line2;
+            float oldAddFontSize = addFontSize;
+            var oldLine1 = m_Line1;
+            var oldLine2 = m_Line2;
             Rectangle oldPaper = m_PrintPaper;
             pageCount = 1;
             lastElementInPreviousPage = null;
@@ -442,11 +442,11 @@ namespace PrintXP.POSPrinter
             }
             finally
             {
-                m_Line1 = ol1;
-                m_Line2 = ol2;
-                m_Line3 = ol1;
+                m_Line1 = oldLine1;
+                m_Line2 = oldLine2;
+                m_Line3 = oldLine1;
                 m_fontSize = oldSize;
-                addFontSize = adoldSize;
+                addFontSize = oldAddFontSize;
                 m_PrintPaper = oldPaper;
             }
         }
@@ -552,22 +552,22 @@ namespace PrintXP.POSPrinter
         private PrintPageEventHandler printPageHandler;
         private void setPrintContent(List<object[]> _al, clsPOSPrint.PRINTTYPE m_prttype)
         {
-            Rectangle orginalRectangle = m_PrintPaper;
+            Rectangle originalRectangle = m_PrintPaper;
             // Each page starts from the rectangle that SetCalc set up for the copy's first page,
             // so Y goes back to the top while lastElementInPreviousPage carries the row position
             // forward.
             // shouldContinueInAnotherPage is cleared first so a page that fits everything ends the
             // job.
-            printPageHandler = delegate (Object Object, PrintPageEventArgs Event)
+            printPageHandler = delegate (object sender, PrintPageEventArgs e)
             {
                 if (pageCount == 1)
-                    orginalRectangle = m_PrintPaper;
-                m_PrintPaper = orginalRectangle;
+                    originalRectangle = m_PrintPaper;
+                m_PrintPaper = originalRectangle;
                 shouldContinueInAnotherPage = false;
-                DrawBitmapOfReceipt(_al, Event.Graphics);
-                Event.HasMorePages = shouldContinueInAnotherPage;
+                DrawBitmapOfReceipt(_al, e.Graphics);
+                e.HasMorePages = shouldContinueInAnotherPage;
 
-                if (Event.HasMorePages)
+                if (e.HasMorePages)
                 {
                     // Incremented before the next page is drawn, so header and next-page delegates
                     // receive the number of the page they are drawn on.
@@ -637,7 +637,7 @@ namespace PrintXP.POSPrinter
                                 if (m[2].ToString().ToUpper() == "SMALL")
                                     using (Font font = new Font("System", 6))
                                         graphics.DrawString(m_LineSmall, font,
-                                            m_SamllLinePrintFontColor, rect, format);
+                                            m_SmallLinePrintFontColor, rect, format);
                                 else
                                     using (Font font = new Font("System", m_fontSize))
                                         graphics.DrawString(m_Line1, font,
@@ -766,7 +766,7 @@ namespace PrintXP.POSPrinter
                                     Int32.TryParse(Str[3], out offset);
                                 }
 
-                                SizeF sixe = graphics.MeasureString("A", m_PrintFont);
+                                SizeF letterSize = graphics.MeasureString("A", m_PrintFont);
 
                                 if (Str.Length > 1)
                                 {
@@ -774,7 +774,7 @@ namespace PrintXP.POSPrinter
                                     // An optional fourth part widens the left text's wrap width by
                                     // that many "A" widths past half the paper. Example: paper
                                     // 280, "A" 9 wide and offset 3 give 140 + 27 = 167.
-                                    var size = graphics.MeasureString(Str[0], m_PrintFont, m_PrintPaper.Width / 2 + (int)(offset * sixe.Width), new StringFormat(StringFormatFlags.MeasureTrailingSpaces));
+                                    var size = graphics.MeasureString(Str[0], m_PrintFont, m_PrintPaper.Width / 2 + (int)(offset * letterSize.Width), new StringFormat(StringFormatFlags.MeasureTrailingSpaces));
                                     Rectangle rek = new Rectangle(m_PrintPaper.X, m_PrintPaper.Y, (int)Math.Ceiling(size.Width), (int)Math.Ceiling(size.Height));
                                     StringFormat format = new StringFormat();
                                     format.Alignment = StringAlignment.Near;
@@ -784,7 +784,7 @@ namespace PrintXP.POSPrinter
                                     format.Alignment = StringAlignment.Far;
                                     graphics.DrawString(Str[2], m_PrintFont, m_PrintFontColor, m_PrintPaper, format);
 
-                                    for (int k = 1; k < Math.Round(size.Height / sixe.Height); k++)
+                                    for (int k = 1; k < Math.Round(size.Height / letterSize.Height); k++)
                                     {
                                         m_PrintPaper.Y += 13 + m_PrinterPointY;
                                         m_PrintPaper.Height += 13;
@@ -959,39 +959,39 @@ namespace PrintXP.POSPrinter
                         case "LOGO":
                             // 폴더 생성
                             dirPath = m[1].ToString();
-                            DirectoryInfo di1 = new DirectoryInfo(dirPath);
-                            if (!di1.Exists)
+                            DirectoryInfo logoFolder = new DirectoryInfo(dirPath);
+                            if (!logoFolder.Exists)
                             {
-                                di1.Create();
+                                logoFolder.Create();
                             }
 
                             logoPath = m[2].ToString();
-                            FileInfo fi1 = new FileInfo(logoPath);
-                            if (!fi1.Exists)
+                            FileInfo logoFile = new FileInfo(logoPath);
+                            if (!logoFile.Exists)
                             {
                                 continue;
                             }
 
-                            var logo1 = Image.FromFile(fi1.FullName);
+                            var logoImage = Image.FromFile(logoFile.FullName);
 
                             if (m_printableSize.Width < 190)
                             {
                                 // Narrow paper requires custom_logo_size to be set; .Value throws
                                 // otherwise.
-                                using (Image file = logo1)
-                                    logo1 = new Bitmap(file, this.custom_logo_size.Value);
+                                using (Image file = logoImage)
+                                    logoImage = new Bitmap(file, this.custom_logo_size.Value);
                             }
 
-                            graphics.DrawImage(logo1, 0, m_PrintPaper.Y, m_PrintPaper.Width, logo1.Height);
+                            graphics.DrawImage(logoImage, 0, m_PrintPaper.Y, m_PrintPaper.Width, logoImage.Height);
 
                             if (_al.IndexOf(m) < _al.Count)
                             {
-                                m_PrintPaper.Y += logo1.Height + 15;
-                                m_PrintPaper.Height += logo1.Height;
+                                m_PrintPaper.Y += logoImage.Height + 15;
+                                m_PrintPaper.Height += logoImage.Height;
                             }
 
 
-                            logo1.Dispose();
+                            logoImage.Dispose();
 
                             continue;
 
@@ -1138,48 +1138,48 @@ namespace PrintXP.POSPrinter
                         case "FIJI_INVOICE":
                             // Element [1] holds the invoice as JSON, as GetContentSeriallized
                             // produces.
-                            var content = JsonConvert.DeserializeObject<FiscalInvoice>(m[1].ToString());
-                            string str1 = "";
-                            Bitmap img1 = null;
+                            var invoice = JsonConvert.DeserializeObject<FiscalInvoice>(m[1].ToString());
+                            string text = "";
+                            Bitmap qrCode = null;
 
                             // Right side maker exists at the end of the receipt
-                            var rightLastLine = content.Journal.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries)
+                            var rightLastLine = invoice.Journal.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries)
                                 .Last();
 
                             // Don't print out QR code when email printing
                             if (!EmailSend)
-                                img1 = this.GetQR(content.VerificationUrl);
+                                qrCode = this.GetQR(invoice.VerificationUrl);
 
                             // Without a QR code and outside email mode, the whole journal is
                             // printed and nothing follows it. Replace removes every occurrence of
                             // the last line's text, not only the final one.
-                            if (img1 != null || EmailSend)
+                            if (qrCode != null || EmailSend)
                             {
-                                str1 = content.Journal.Replace(rightLastLine, "").Trim();
+                                text = invoice.Journal.Replace(rightLastLine, "").Trim();
                             }
                             else
                             {
-                                str1 = content.Journal;
+                                text = invoice.Journal;
                             }
 
 
-                            graphics.DrawString(str1, m_PrintFont, m_PrintFontColor, m_PrintPaper);
-                            SizeF size1 = graphics.MeasureString(str1, m_PrintFont, m_PrintPaper.Width);
-                            m_PrintPaper.Y += clsUtil.str2int32(size1.Height.ToString());
-                            m_PrintPaper.Height += clsUtil.str2int32(size1.Height.ToString());
+                            graphics.DrawString(text, m_PrintFont, m_PrintFontColor, m_PrintPaper);
+                            SizeF textSize = graphics.MeasureString(text, m_PrintFont, m_PrintPaper.Width);
+                            m_PrintPaper.Y += clsUtil.str2int32(textSize.Height.ToString());
+                            m_PrintPaper.Height += clsUtil.str2int32(textSize.Height.ToString());
 
-                            if (img1 != null || EmailSend)
+                            if (qrCode != null || EmailSend)
                             {
-                                if (img1 != null)
+                                if (qrCode != null)
                                 {
                                     // Print Out QR Code
                                     var xSize = m_PrintPaper.Width - (int)(m_PrintDoc?.DefaultPageSettings.PrintableArea.X ?? 0);
                                     // Centred on the paper width less the printer's hard left
                                     // margin from PrintableArea, 0 without a print document.
-                                    graphics.DrawImage(img1, (xSize / 2) - img1.Width / 2, m_PrintPaper.Y);
-                                    m_PrintPaper.Y += img1.Height + 3;
-                                    m_PrintPaper.Height += img1.Height + 3;
-                                    img1.Dispose();
+                                    graphics.DrawImage(qrCode, (xSize / 2) - qrCode.Width / 2, m_PrintPaper.Y);
+                                    m_PrintPaper.Y += qrCode.Height + 3;
+                                    m_PrintPaper.Height += qrCode.Height + 3;
+                                    qrCode.Dispose();
                                 }
 
                                 // In email mode the verification URL is printed as text in place
@@ -1187,21 +1187,21 @@ namespace PrintXP.POSPrinter
                                 if (EmailSend)
                                 {
                                     // Print Out Verification URL
-                                    str1 = content.VerificationUrl;
+                                    text = invoice.VerificationUrl;
 
-                                    graphics.DrawString(str1, m_PrintFont, m_PrintFontColor, m_PrintPaper);
-                                    size1 = graphics.MeasureString(str1, m_PrintFont, m_PrintPaper.Width);
-                                    m_PrintPaper.Y += clsUtil.str2int32(size1.Height.ToString());
-                                    m_PrintPaper.Height += clsUtil.str2int32(size1.Height.ToString());
+                                    graphics.DrawString(text, m_PrintFont, m_PrintFontColor, m_PrintPaper);
+                                    textSize = graphics.MeasureString(text, m_PrintFont, m_PrintPaper.Width);
+                                    m_PrintPaper.Y += clsUtil.str2int32(textSize.Height.ToString());
+                                    m_PrintPaper.Height += clsUtil.str2int32(textSize.Height.ToString());
                                 }
 
-                                str1 = string.Concat("\r\n", rightLastLine, "\r\n");
+                                text = string.Concat("\r\n", rightLastLine, "\r\n");
 
                                 // Right side code Out
-                                graphics.DrawString(str1, m_PrintFont, m_PrintFontColor, m_PrintPaper);
-                                size1 = graphics.MeasureString(str1, m_PrintFont, m_PrintPaper.Width);
-                                m_PrintPaper.Y += clsUtil.str2int32(size1.Height.ToString());
-                                m_PrintPaper.Height += clsUtil.str2int32(size1.Height.ToString());
+                                graphics.DrawString(text, m_PrintFont, m_PrintFontColor, m_PrintPaper);
+                                textSize = graphics.MeasureString(text, m_PrintFont, m_PrintPaper.Width);
+                                m_PrintPaper.Y += clsUtil.str2int32(textSize.Height.ToString());
+                                m_PrintPaper.Height += clsUtil.str2int32(textSize.Height.ToString());
                             }
 
                             continue;
@@ -1350,7 +1350,7 @@ namespace PrintXP.POSPrinter
         /// REVR paints a black bar and draws in white. Returns false only when the row was moved to
         /// the next page. Element [3] must exist; GetContent rows always carry it.
         /// </summary>
-        private bool DrawAlignDouble(object[] content, List<object[]> data, Graphics Event, bool REVR, bool moveToNewPageIfNoAvalibleSpace = true)
+        private bool DrawAlignDouble(object[] content, List<object[]> data, Graphics graphics, bool REVR, bool moveToNewPageIfNoAvailableSpace = true)
         {
             var result = content[2].ToString().Split('|');
             string lineSettings = content[3].ToString();
@@ -1360,15 +1360,15 @@ namespace PrintXP.POSPrinter
             {
                 // The right value is measured with an extra "A" so the left text, limited to the
                 // remaining width, keeps at least one character's gap from it.
-                SizeF amountSize = Event.MeasureString(result[1] + "A", m_PrintFont, m_PrintPaper.Width);
-                SizeF SizeComp = Event.MeasureString(result[0], m_PrintFont,
+                SizeF amountSize = graphics.MeasureString(result[1] + "A", m_PrintFont, m_PrintPaper.Width);
+                SizeF SizeComp = graphics.MeasureString(result[0], m_PrintFont,
                     m_PrintPaper.Width - (int)amountSize.Width);
                 SizeComp = new SizeF(SizeComp.Width, SizeComp.Height + 3);
 
                 Rectangle rect = new Rectangle(m_PrintPaper.X, m_PrintPaper.Y,
                     m_PrintPaper.Width - (int)amountSize.Width, (int)SizeComp.Height);
 
-                if (moveToNewPageIfNoAvalibleSpace && !CanContinueOnTheSamePage(Event, data, content, rect.Height))
+                if (moveToNewPageIfNoAvailableSpace && !CanContinueOnTheSamePage(graphics, data, content, rect.Height))
                 {
                     return false;
                 }
@@ -1378,11 +1378,11 @@ namespace PrintXP.POSPrinter
 
                 if (REVR)
                 {
-                    Event.FillRectangle(Brushes.Black,
+                    graphics.FillRectangle(Brushes.Black,
                         new RectangleF(m_PrintPaper.X, rect.Y, m_PrintPaper.Width, rect.Height));
                 }
 
-                Event.DrawString(result[0], m_PrintFont, currentPrintFontColor, rect);
+                graphics.DrawString(result[0], m_PrintFont, currentPrintFontColor, rect);
 
                 // VALFONT_<name> in element [3] switches m_PrintFont before the right value is
                 // drawn. m_PrintFont is not restored, so the new font stays in effect for all
@@ -1394,7 +1394,7 @@ namespace PrintXP.POSPrinter
                 }
 
                 format.Alignment = StringAlignment.Far;
-                Event.DrawString(result[1], m_PrintFont, currentPrintFontColor, m_PrintPaper, format);
+                graphics.DrawString(result[1], m_PrintFont, currentPrintFontColor, m_PrintPaper, format);
 
                 // One extra row step for each wrapped line of the left text beyond the first.
                 // Example: left text 45 high plus 3 is 48 against a 15-high amount.
@@ -1407,15 +1407,15 @@ namespace PrintXP.POSPrinter
             }
             else if (result.Length == 3)
             {
-                SizeF sizez = Event.MeasureString(result.Last() + "A", m_PrintFont, m_PrintPaper.Width);
+                SizeF amountSize = graphics.MeasureString(result.Last() + "A", m_PrintFont, m_PrintPaper.Width);
 
                 StringFormat format = new StringFormat();
                 format.Alignment = StringAlignment.Near;
 
                 if (REVR)
                 {
-                    Event.FillRectangle(Brushes.Black,
-                        new RectangleF(m_PrintPaper.X, m_PrintPaper.Y, m_PrintPaper.Width, sizez.Height));
+                    graphics.FillRectangle(Brushes.Black,
+                        new RectangleF(m_PrintPaper.X, m_PrintPaper.Y, m_PrintPaper.Width, amountSize.Height));
                 }
 
                 int left = 0;
@@ -1424,10 +1424,10 @@ namespace PrintXP.POSPrinter
                 {
                     if (i1 == result.Length - 2)
                     {
-                        Rectangle rect1 = new Rectangle(left, m_PrintPaper.Y,  m_PrintPaper.Width - left - (int)sizez.Width,
+                        Rectangle rect1 = new Rectangle(left, m_PrintPaper.Y,  m_PrintPaper.Width - left - (int)amountSize.Width,
                             m_PrintPaper.Height);
-                        Event.DrawString(result[i1], m_PrintFont, currentPrintFontColor, rect1);
-                        height = (int)Event.MeasureString(result[i1], m_PrintFont, rect1.Width).Height;
+                        graphics.DrawString(result[i1], m_PrintFont, currentPrintFontColor, rect1);
+                        height = (int)graphics.MeasureString(result[i1], m_PrintFont, rect1.Width).Height;
 
                     }
                     else if (i1 == result.Length - 1)
@@ -1439,13 +1439,13 @@ namespace PrintXP.POSPrinter
                         }
 
                         format.Alignment = StringAlignment.Far;
-                        Event.DrawString(result[i1], m_PrintFont, currentPrintFontColor, m_PrintPaper, format);
+                        graphics.DrawString(result[i1], m_PrintFont, currentPrintFontColor, m_PrintPaper, format);
                     }
                     else
                     {
-                        Event.DrawString(result[i1], m_PrintFont, currentPrintFontColor, m_PrintPaper.X + left,
+                        graphics.DrawString(result[i1], m_PrintFont, currentPrintFontColor, m_PrintPaper.X + left,
                             m_PrintPaper.Y);
-                        left += (int)Event.MeasureString(result[i1], m_PrintFont, m_PrintPaper.Width,
+                        left += (int)graphics.MeasureString(result[i1], m_PrintFont, m_PrintPaper.Width,
                             new StringFormat(StringFormatFlags.MeasureTrailingSpaces)).Width;
                     }
                 }
@@ -1459,12 +1459,12 @@ namespace PrintXP.POSPrinter
             {
                 if (REVR)
                 {
-                    Event.FillRectangle(Brushes.Black, m_PrintPaper.X, m_PrintPaper.Y,
+                    graphics.FillRectangle(Brushes.Black, m_PrintPaper.X, m_PrintPaper.Y,
                         TextRenderer.MeasureText(content[2].ToString(), m_PrintFont).Width +
                         m_PrinterFontWidth, TextRenderer.MeasureText(content[2].ToString(), m_PrintFont).Height);
                 }
 
-                Event.DrawString(content[2].ToString(), m_PrintFont, currentPrintFontColor, m_PrintPaper,
+                graphics.DrawString(content[2].ToString(), m_PrintFont, currentPrintFontColor, m_PrintPaper,
                     m_PrintFormat);
             }
 
@@ -1476,7 +1476,7 @@ namespace PrintXP.POSPrinter
             var resultStr = content[2].ToString().Split('|');
             var resultStrColumnValues = content[3].ToString().Split('|');
 
-            int availableWidthForCollumn = m_PrintPaper.Width;
+            int availableWidthForColumn = m_PrintPaper.Width;
             var currentPrintFontColor =
                 REVR ? new SolidBrush(Color.White) : m_PrintFontColor;
 
@@ -1515,7 +1515,7 @@ namespace PrintXP.POSPrinter
                     // Star columns share what the other columns leave, in proportion to their
                     // weights, rounded down. Example: paper 300 with "N*2|F80" has 80 fixed, so
                     // the star column gets floor(2 / 2 × 220) = 220.
-                    width = (int)Math.Floor(((double)toSplit) / starsTotal * (availableWidthForCollumn - fixedTotal));
+                    width = (int)Math.Floor(((double)toSplit) / starsTotal * (availableWidthForColumn - fixedTotal));
                 }
                 else
                 {
@@ -1532,7 +1532,7 @@ namespace PrintXP.POSPrinter
             }
 
             //just for safety
-            int diff = availableWidthForCollumn - rectangles.Sum(x => x.Width);
+            int diff = availableWidthForColumn - rectangles.Sum(x => x.Width);
             // Pixels lost to rounding down go to the last column so the row spans the full width.
             // Example: three "*1" columns in 100 get 33 each, and the last becomes 34.
             if (diff > 0)
@@ -1552,7 +1552,7 @@ namespace PrintXP.POSPrinter
             if (REVR)
             {
                 graphics.FillRectangle(Brushes.Black, m_PrintPaper.X, m_PrintPaper.Y,
-                    availableWidthForCollumn, maxHeight);
+                    availableWidthForColumn, maxHeight);
             }
 
             for (int columnIndex = 0; columnIndex < resultStrColumnValues.Length; columnIndex++)
