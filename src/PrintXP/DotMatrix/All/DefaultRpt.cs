@@ -6,8 +6,7 @@ using CrystalDecisions.Shared;
 namespace PrintXP.DotMatrix.All
 {
 	/// <summary>
-	/// One-page layout in its own namespace; its resource path uses the All namespace, not the
-	/// folder name AllInOnePage.
+	/// One-page layout, embedded under the resource path of its namespace, PrintXP.DotMatrix.All.
 	/// </summary>
 	public class DefaultRpt : ReportClass
 	{

@@ -11,11 +11,9 @@ namespace PrintXP.DotMatrix.Templates.A4 {
     /// index by position, so they must follow the order in the .rpt file.
     /// </summary>
     public class A4_AddressRep : ReportClass {
-        // Methods
         public A4_AddressRep() {
         }
 
-        // Properties
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Section Section1 {
             get {
@@ -112,7 +110,6 @@ namespace PrintXP.DotMatrix.Templates.A4 {
     /// </summary>
     [ToolboxBitmap(typeof(ExportOptions), "report.bmp")]
     public class CachedA4_AddressRep : Component, ICachedReport {
-        // Methods
         public CachedA4_AddressRep() {
         }
 

@@ -11,11 +11,9 @@ namespace PrintXP.DotMatrix.Templates.A4.Receipt {
     /// so they break silently if the report file is reordered.
     /// </summary>
     public class A4_DiscountRpt : ReportClass {
-        // Methods
         public A4_DiscountRpt() {
         }
 
-        // Properties
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Section Section1 {
             get {
@@ -129,7 +127,6 @@ namespace PrintXP.DotMatrix.Templates.A4.Receipt {
     /// </summary>
     [ToolboxBitmap(typeof(ExportOptions), "report.bmp")]
     public class CachedA4_DiscountRpt : Component, ICachedReport {
-        // Methods
         public CachedA4_DiscountRpt() {
         }
 

@@ -11,11 +11,9 @@ namespace PrintXP.DotMatrix.Templates.A4.Receipt {
     /// Three nested groups wrap the detail section.
     /// </summary>
     public class A4_ReceiptItemsRpt : ReportClass {
-        // Methods
         public A4_ReceiptItemsRpt() {
         }
 
-        // Properties
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
         public Section Section1 {
             get {
@@ -169,7 +167,6 @@ namespace PrintXP.DotMatrix.Templates.A4.Receipt {
     /// </summary>
     [ToolboxBitmap(typeof(ExportOptions), "report.bmp")]
     public class CachedA4_ReceiptItemsRpt : Component, ICachedReport {
-        // Methods
         public CachedA4_ReceiptItemsRpt() {
         }
 

@@ -12,7 +12,6 @@ namespace PrintXP.DotMatrix.Templates.CM10X20.Order {
     /// </summary>
     [ToolboxBitmap(typeof(ExportOptions), "report.bmp")]
     public class CachedA5_OrderRpt : Component, ICachedReport {
-        // Methods
         public CachedA5_OrderRpt() {
         }
 
