@@ -271,8 +271,8 @@ namespace PrintXP.WeightScale
                     {
                         return new WeightInfo(0, WeightInfo.WeightUnit.Unknown, WeightInfo.ScaleStatus.Unknown, 0);
                     }
-                    // If the letters are not a WeightUnit name, parsedUnit becomes the default value
-                    // of the enum.
+                    // If the letters are not a WeightUnit name, parsedUnit becomes the default
+                    // value of the enum.
                     Enum.TryParse<WeightInfo.WeightUnit>(alphastring, true, out parsedUnit);
                     dweight = ZENMETOR.Util.clsUtil.str2float(numeric_match.Groups["Numeric"].Value, false);
 
